@@ -16,7 +16,6 @@ using Newtonsoft.Json;
 using 录音转文字.Common;
 using Newtonsoft.Json.Linq;
 using 录音转文字.Models;
-using WPFDevelopers.Controls;
 
 namespace 录音转文字.UserComponent
 {
@@ -350,7 +349,7 @@ namespace 录音转文字.UserComponent
         //刷新二维码
         private void ClickRefresh(object sender, MouseButtonEventArgs e)
         {
-            if (UserInfo.GetSettingString("userId").Length == 0)
+            if (UserInfo.GetSettingString("userid").Length == 0)
             {
                 _mainWindow.ShowLoginPopup(null, null);
                 LoadUserInfo();

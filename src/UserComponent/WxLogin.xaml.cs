@@ -1,3 +1,4 @@
+using Newtonsoft.Json.Linq;
 using System;
 using System.Linq;
 using System.Security.Cryptography;
@@ -34,13 +35,31 @@ namespace 录音转文字.UserComponent
             });
 
             // 当web加载完成
-            webBrowser.LoadCompleted += new LoadCompletedEventHandler((sender, args) => {
+            webBrowser.LoadCompleted += new LoadCompletedEventHandler(async (sender, args) => {
                 string url = webBrowser.Source.ToString(); /*监听链接*/
                 String code = DrarozoTools.GetQueryString("code", url);
                 if (code != String.Empty)
                 {
                     this.Close();
-                    Login.GetOpenid(code);
+                    try
+                    {
+                        // code 换 openid，取微信用户信息登录后台，再存用户信息
+                        JObject token = await Login.GetOpenid(code);
+                        await Login.ThirdLogin(await Login.getUserName(token["openid"].ToString(), token["access_token"].ToString()));
+                        JObject json = await Login.GetUserInfo();
+                        if (json["status"].ToString().Equals("0"))
+                        {
+                            foreach (string key in new[] { "userid", "vipendtime", "vipStatus", "svipendtime", "isinsvip" })
+                            {
+                                UserInfo.UpdateSettingString(key, json[key].ToString());
+                            }
+                        }
+                        _mainWindow.ChangeLoginStatus();
+                    }
+                    catch (Exception ex)
+                    {
+                        MessageBox.Show("登录失败：" + ex.Message);
+                    }
                 }
             });
         }

@@ -1,4 +1,3 @@
-using Microsoft.Expression.Drawing.Core;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -19,7 +18,6 @@ using System.Windows.Input;
 using TencentCloud.Asr.V20190614;
 using TencentCloud.Common;
 using TencentCloud.Common.Profile;
-using Words.Shared;
 using 录音转文字.Common;
 using 录音转文字.Models;
 using 录音转文字.Utils;

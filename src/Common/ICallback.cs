@@ -1,0 +1,9 @@
+namespace 录音转文字.Common
+{
+    /// <summary>
+    /// 请求回调
+    /// </summary>
+    public interface ICallback
+    {
+    }
+}
