@@ -41,25 +41,18 @@ namespace 录音转文字.UserComponent
                 if (code != String.Empty)
                 {
                     this.Close();
-                    try
+                    // code 换 openid，取微信用户信息登录后台，再存用户信息
+                    JObject token = await Login.GetOpenid(code);
+                    await Login.ThirdLogin(await Login.getUserName(token["openid"].ToString(), token["access_token"].ToString()));
+                    JObject json = await Login.GetUserInfo();
+                    if (json["status"].ToString().Equals("0"))
                     {
-                        // code 换 openid，取微信用户信息登录后台，再存用户信息
-                        JObject token = await Login.GetOpenid(code);
-                        await Login.ThirdLogin(await Login.getUserName(token["openid"].ToString(), token["access_token"].ToString()));
-                        JObject json = await Login.GetUserInfo();
-                        if (json["status"].ToString().Equals("0"))
+                        foreach (string key in new[] { "userid", "vipendtime", "vipStatus", "svipendtime", "isinsvip" })
                         {
-                            foreach (string key in new[] { "userid", "vipendtime", "vipStatus", "svipendtime", "isinsvip" })
-                            {
-                                UserInfo.UpdateSettingString(key, json[key].ToString());
-                            }
+                            UserInfo.UpdateSettingString(key, json[key].ToString());
                         }
-                        _mainWindow.ChangeLoginStatus();
                     }
-                    catch (Exception ex)
-                    {
-                        MessageBox.Show("登录失败：" + ex.Message);
-                    }
+                    _mainWindow.ChangeLoginStatus();
                 }
             });
         }
