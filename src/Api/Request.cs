@@ -21,17 +21,8 @@ namespace 录音转文字.Api
             });
             string value = JsonConvert.SerializeObject(jObject);
             string text = requestUrl.Replace("c=", "|").Split('|')[1].Split('&')[0];
-            string text2 = "";
+            string text2 = APP.MachineId;
             string aeskey = "";
-            if (UserInfo.GetSettingString("machineId").Length > 0)
-            {
-                text2 = UserInfo.GetSettingString("machineId");
-            }
-            else
-            {
-                text2 = Guid.NewGuid().ToString("N");
-                UserInfo.UpdateSettingString("machineId", text2);
-            }
             for (int i = 0; i < text2.Length; i += 4)
             {
                 aeskey = aeskey + text2[i]; // 跳4

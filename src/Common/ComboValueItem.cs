@@ -11,10 +11,5 @@ namespace 录音转文字.Common
         {
             Value = value;
         }
-
-        public override string ToString()
-        {
-            return Value?.ToString();
-        }
     }
 }
