@@ -29,7 +29,7 @@ namespace 录音转文字.UserComponent
             showDownloadComplete.Visibility = Visibility.Collapsed;
 
             WebClient wc = new WebClient();
-            string L = "https://updates.example/windows/app/lyzwz_update.new";
+            string L = Common.APP.BaseUrl_update + "/windows/app/lyzwz_update.new";
             //下载到当前目录
             string currentDirectory = Directory.GetCurrentDirectory();
             string fileName = "lyzwz_update.new";

@@ -23,7 +23,7 @@ namespace 录音转文字.UserComponent
         {
             InitializeComponent();
 
-            string uri = "https://open.weixin.qq.com/connect/qrconnect?appid=YOUR_WECHAT_APPID&redirect_uri=http%3a%2f%2fwww.voiceapp.example&response_type=code&scope=snsapi_login&state=123456#wechat_redirect";
+            string uri = Common.APP.BaseUrl_wxOpen + "/connect/qrconnect?appid=YOUR_WECHAT_APPID&redirect_uri=http%3a%2f%2fwww.voiceapp.example&response_type=code&scope=snsapi_login&state=123456#wechat_redirect";
           
             webBrowser.Navigate(uri);
 

@@ -21,7 +21,7 @@ namespace 录音转文字.Utils
         {
 
             HttpClient client = new HttpClient();
-            string url = $"https://api.weixin.qq.com/sns/oauth2/access_token?appid=YOUR_WECHAT_APPID&secret=YOUR_WECHAT_SECRET&code="+code+ "&grant_type=authorization_code";                       
+            string url = $"{Common.APP.BaseUrl_wxApi}/sns/oauth2/access_token?appid=YOUR_WECHAT_APPID&secret=YOUR_WECHAT_SECRET&code="+code+ "&grant_type=authorization_code";                       
             // 发送GET请求
             HttpResponseMessage response = await client.GetAsync(url);
             return JObject.Parse(response.Content.ReadAsStringAsync().Result);
@@ -29,7 +29,7 @@ namespace 录音转文字.Utils
         public async static Task<string> getUserName(string openid, string access_token)
         {
             HttpClient client = new HttpClient();
-            string url = $"https://api.weixin.qq.com/sns/userinfo?access_token=" + access_token+ "&openid="+openid;
+            string url = $"{Common.APP.BaseUrl_wxApi}/sns/userinfo?access_token=" + access_token+ "&openid="+openid;
             // 发送GET请求
             HttpResponseMessage response = await client.GetAsync(url);
             return  response.Content.ReadAsStringAsync().Result;

@@ -18,7 +18,7 @@ namespace 录音转文字.Utils
                 HttpContent content = new StringContent(jsonStr, Encoding.UTF8, "application/json");
 
                 // 发送POST请求
-                string baseString = "https://aip.baidubce.com/oauth/2.0/token?client_id=YOUR_BAIDU_CLIENT_ID&client_secret=YOUR_BAIDU_CLIENT_SECRET&grant_type=client_credentials";
+                string baseString = Common.APP.BaseUrl_baiduAip + "/oauth/2.0/token?client_id=YOUR_BAIDU_CLIENT_ID&client_secret=YOUR_BAIDU_CLIENT_SECRET&grant_type=client_credentials";
 
                 HttpResponseMessage response = await client.PostAsync(baseString, content);
 

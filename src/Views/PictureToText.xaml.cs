@@ -122,7 +122,7 @@ namespace 录音转文字.Views {
             string token = await Token_BaiDu.getBaiDuToken();
 
             // 通用文字识别
-            string otherHost = @"https://aip.baidubce.com/rest/2.0/ocr/v1/general_basic?access_token=" + token;
+            string otherHost = Common.APP.BaseUrl_baiduAip + "/rest/2.0/ocr/v1/general_basic?access_token=" + token;
             System.Text.Encoding encoding = System.Text.Encoding.UTF8;
             HttpWebRequest webrequestOther = (HttpWebRequest)WebRequest.Create(otherHost);
             webrequestOther.Method = "post";
