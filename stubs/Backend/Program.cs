@@ -90,7 +90,7 @@ namespace Backend
                 string c = query["c"];
                 string key = "my" + c + "wi";
                 JObject request = JObject.Parse(Des(body, key, false));
-                JObject answer = Answer(c, context.Request.QueryString["d"] ?? "", context.Request.QueryString["v"], request["param"] as JObject);
+                JObject answer = Answer(c, query["d"] ?? "", query["v"], request["param"] as JObject);
                 Reply(context, 200, Des(answer.ToString(Formatting.None), key, true));
             }
             catch (Exception ex)
