@@ -36,6 +36,13 @@ namespace 录音转文字.Utils
                 return filePath;
             }catch(Exception ex)
             {
+                if (isShowLoading)
+                {
+                    Application.Current.Dispatcher.Invoke(() =>
+                    {
+                        DialogUtil.CloseLoadingUploadDialog();
+                    });
+                }
                 MessageBox.Show(ex.ToString());
                 throw;
             }

@@ -11,7 +11,7 @@ namespace 录音转文字.Utils
             using (WebClient client = new WebClient())
             {
                 // 下载网络图片并保存到本地文件
-                client.DownloadFile(imageUrl, fileName);
+                client.DownloadFile(imageUrl, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, fileName));
 
             }
             

@@ -27,7 +27,7 @@ namespace 录音转文字.Utils
                   .Replace("）", ",")
                   .Replace("＋", ",")
                   .Replace("—", ",")
-                  .Replace("[：]", ",")
+                  .Replace("：", ",")
                   .Replace("？", ",")
                   .Replace("／", ",")
                   .Replace("｜", ",")

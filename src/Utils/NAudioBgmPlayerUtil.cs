@@ -26,10 +26,13 @@ namespace 录音转文字.Utils
             _url = url;
             if(player.PlaybackState != PlaybackState.Stopped)
             {
+                // 换曲时旧播放器的停止不再触发循环
+                player.PlaybackStopped -= OnPlaybackStopped;
                 player?.Stop();
-                player?.Dispose();
             }
-            
+            player?.Dispose();
+            reader?.Dispose();
+
             reader = new MediaFoundationReader(url);
             player = new WaveOutEvent();
             player.Init(reader);

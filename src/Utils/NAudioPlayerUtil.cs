@@ -34,8 +34,11 @@ namespace 录音转文字.Utils
             _isSynth = isSynth;
             if (player.PlaybackState != PlaybackState.Stopped)
             {
-                player?.Pause();
-                _isSwitchPlayer = true;
+                // 换播时旧播放器停止，不再通知
+                player.PlaybackStopped -= OnPlaybackStopped;
+                player?.Stop();
+                player?.Dispose();
+                reader?.Dispose();
             }
             reader = new MediaFoundationReader(url);
             player = new WaveOutEvent();

@@ -29,6 +29,7 @@ namespace 录音转文字.Utils
                 _url = url;
                 if (player.PlaybackState != PlaybackState.Stopped)
                 {
+                    player.PlaybackStopped -= OnPlaybackStopped;
                     reader?.Dispose();
                     player?.Stop();
                     player?.Dispose();

@@ -37,6 +37,7 @@ namespace 录音转文字.Utils
                 catch (Exception)
                 {
                     fs.Close();
+                    throw;
                 }
             }
      

@@ -21,7 +21,7 @@ namespace 录音转文字.Utils
             var fbg = new OpenFileDialog();
             fbg.Title = $"录音转文字{methodMsg}";
             fbg.RestoreDirectory = true;
-            fbg.Multiselect = true;
+            fbg.Multiselect = false;
             fbg.Filter = $"{Type}文件|*.{Type}";
             if ((bool)fbg.ShowDialog())
             {
@@ -29,7 +29,7 @@ namespace 录音转文字.Utils
                 string filename = selectPath.Substring(selectPath.LastIndexOf("\\") + 1);
                 DateTime _dateTime = DateTime.Now;
                 //文件路径 份文件夹
-                string codePath = $"web2/{file_type}/{_dateTime.Year}/{_dateTime.Month}/{_dateTime.Day}/{APP.UserId}/{DateTimeOffset.Now.Second}.{Type}";
+                string codePath = $"web2/{file_type}/{_dateTime.Year}/{_dateTime.Month}/{_dateTime.Day}/{APP.UserId}/{DateTimeOffset.Now.ToUnixTimeMilliseconds()}.{Type}";
                 var filePath = AliyunOssUtil.upload(codePath, selectPath);
                 Update_method.Add("FileName", filename.Split('.')[0]);
                 Update_method.Add("FileUrl", filePath.ToString());
