@@ -1,6 +1,7 @@
 using 录音转文字.Utils;
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
@@ -29,9 +30,8 @@ namespace 录音转文字.FFmpeg
         /// <param name="end_time">结束时间</param>
         public static void CutAudio(string inputFile, string outputFile, string start_time, string end_time, string type = "0")
         {
-            // Deletes the preview file 试听.mp3 first. Without -y, ffmpeg stops to ask before
-            // overwriting an existing output, so this matters whenever the output is that preview
-            // path.
+            // Deletes the preview file 试听.mp3 first. -y lets ffmpeg overwrite an existing output
+            // instead of stopping to ask.
             DeletePath();
             string inputFile_ = inputFile;
             string outputFile_ = outputFile;
@@ -40,7 +40,7 @@ namespace 录音转文字.FFmpeg
             // -ss and -to come after -i, so ffmpeg seeks on the output side, which is accurate but
             // decodes from the start. The times go in unquoted and must contain no spaces, e.g.
             // "00:00:05" or "12.5".
-            string arguments = "-i \"" + inputFile_ + "\" -ss " + start_time_ + " -to " + end_time_ + " \"" + outputFile_ + "\" ";
+            string arguments = "-y -i \"" + inputFile_ + "\" -ss " + start_time_ + " -to " + end_time_ + " \"" + outputFile_ + "\" ";
             Process myProcess = new Process
             {
                 StartInfo =
@@ -94,7 +94,7 @@ namespace 录音转文字.FFmpeg
             string second_ = second;
             // Joins file 1, then `second` seconds of generated silence (aevalsrc=0), then file 2.
             // For example, "1.5" puts a 1.5 s gap between the two recordings.
-            string arguments = "-i \"" + inputFile1_ + "\" -f lavfi -i \"aevalsrc=0:d=" + second_ + "\" -i \"" + inputFile2_ + "\" -filter_complex \"[0:a][1:a][2:a]concat=n=3:v=0:a=1[aout]\" -map \"[aout]\" \"" + outputFile_ + "\"";
+            string arguments = "-y -i \"" + inputFile1_ + "\" -f lavfi -i \"aevalsrc=0:d=" + second_ + "\" -i \"" + inputFile2_ + "\" -filter_complex \"[0:a][1:a][2:a]concat=n=3:v=0:a=1[aout]\" -map \"[aout]\" \"" + outputFile_ + "\"";
             Process myProcess = new Process
             {
                 StartInfo =
@@ -143,7 +143,7 @@ namespace 录音转文字.FFmpeg
             string channels = channels_;
             // -ar takes the sample rate in Hz and -ac the channel count. "k" is appended to the
             // bitrate, so "128" becomes 128 kbit/s. The container comes from the output extension.
-            string arguments = "-i \"" + inputFilePath + "\" -ar " + sampleRate + " -b:a " + bitRate + "k -ac " + channels + " \"" + outputFilePath + "\"";
+            string arguments = "-y -i \"" + inputFilePath + "\" -ar " + sampleRate + " -b:a " + bitRate + "k -ac " + channels + " \"" + outputFilePath + "\"";
             Process myProcess = new Process
             {
                 StartInfo =
@@ -189,7 +189,7 @@ namespace 录音转文字.FFmpeg
             string volume = volume_;
             // The volume filter takes a factor or a dB value, e.g. "0.5" halves the amplitude, "2"
             // doubles it, "6dB" raises it by 6 dB.
-            string arguments = "-i \"" + inputFilePath + "\" -af \"volume=" + volume + "\" \"" + outputFilePath + "\"";
+            string arguments = "-y -i \"" + inputFilePath + "\" -af \"volume=" + volume + "\" \"" + outputFilePath + "\"";
             Process myProcess = new Process
             {
                 StartInfo =
@@ -233,7 +233,7 @@ namespace 录音转文字.FFmpeg
             string outputFilePath = outputFilePath_;
             // The target format is chosen from the output file's extension. This always finishes
             // as a download ("2"), never as a preview, and does not remove the preview file first.
-            string arguments = "-i \"" + inputFilePath + "\" \"" + outputFilePath + "\"";
+            string arguments = "-y -i \"" + inputFilePath + "\" \"" + outputFilePath + "\"";
             Process myProcess = new Process
             {
                 StartInfo =
@@ -334,7 +334,7 @@ namespace 录音转文字.FFmpeg
             string outputFilePath = outputFilePath_;
             // -vn drops any video. Audio is always re-encoded with libmp3lame, so the output is
             // MP3 whatever its extension, and the ffmpeg build must include that encoder.
-            string arguments = "-i \"" + inputFilePath + "\" -vn -acodec libmp3lame \"" + outputFilePath + "\"";
+            string arguments = "-y -i \"" + inputFilePath + "\" -vn -acodec libmp3lame \"" + outputFilePath + "\"";
             Process myProcess = new Process
             {
                 StartInfo =
@@ -377,11 +377,12 @@ namespace 录音转文字.FFmpeg
             DeletePath();
             string inputFilePath = inputFilePath_;
             string outputFilePath = outputFilePath_;
-            // pause_ is in milliseconds and silenceremove takes seconds, e.g. 500 becomes "0.5".
-            string pause = (pause_ * 0.001).ToString();
+            // pause_ is in milliseconds and silenceremove takes seconds, e.g. 500 becomes "0.5"
+            // whatever the machine's culture.
+            string pause = (pause_ * 0.001).ToString(CultureInfo.InvariantCulture);
             // stop_periods=-1 applies throughout the file. Stretches quieter than -55 dB are cut
             // where they last at least stop_duration, and shorter pauses are kept.
-            string arguments = " -i \"" + inputFilePath + "\" -af silenceremove=stop_periods=-1:stop_duration=" + pause + ":stop_threshold=-55dB \"" + outputFilePath + "\" ";
+            string arguments = " -y -i \"" + inputFilePath + "\" -af silenceremove=stop_periods=-1:stop_duration=" + pause + ":stop_threshold=-55dB \"" + outputFilePath + "\" ";
             Process myProcess = new Process
             {
                 StartInfo =
@@ -425,7 +426,7 @@ namespace 录音转文字.FFmpeg
             // then differs in bytes, and so in hash, from the input and from earlier runs,
             // wherever the container keeps the tag.
             string md5 = Guid.NewGuid().ToString().Replace("-", "");
-            string arguments = "-i \"" + inputFilePath + "\" -metadata md5=" + md5 + " \"" + outputFilePath + "\"";
+            string arguments = "-y -i \"" + inputFilePath + "\" -metadata md5=" + md5 + " \"" + outputFilePath + "\"";
             Process myProcess = new Process
             {
                 StartInfo =

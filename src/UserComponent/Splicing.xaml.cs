@@ -178,7 +178,7 @@ namespace 录音转文字.UserComponent
         //检查音频设备
         public bool CheckAudioDevice()
         {
-            var enumerator = new MMDeviceEnumerator();
+            using var enumerator = new MMDeviceEnumerator();
             if (enumerator.EnumerateAudioEndPoints(DataFlow.Render, DeviceState.Active).Count <= 0)
             {
                 System.Windows.MessageBox.Show("系统暂无可用音频设备导致本次播放失败，建议检查耳机等设备是否接入、检查声卡驱动、重启客户端或重启电脑");

@@ -225,7 +225,7 @@ namespace 录音转文字.UserComponent.ToolsComponent
         {
             // Counts only active render endpoints. With none, the user is told and false is
             // returned.
-            var enumerator = new NAudio.CoreAudioApi.MMDeviceEnumerator();
+            using var enumerator = new NAudio.CoreAudioApi.MMDeviceEnumerator();
             if (enumerator.EnumerateAudioEndPoints(NAudio.CoreAudioApi.DataFlow.Render, NAudio.CoreAudioApi.DeviceState.Active).Count > 0)
             {
                 return true;

@@ -19,11 +19,12 @@ namespace 录音转文字.UserComponent.ToolsComponent
         private String SelectAudioName = "";
 
         /// <summary>
-        /// These defaults match the first sample-rate item and the slider minimum.
+        /// These defaults match the first sample-rate item, the slider minimum and the first
+        /// channel item (单声道).
         /// </summary>
         private String SampleRate = "8000";
         private String BitRate = "32";
-        private String Channel = "0";
+        private String Channel = "1";
 
         public Extract()
         {
@@ -113,7 +114,7 @@ namespace 录音转文字.UserComponent.ToolsComponent
                 _mainWindow.ShowLoading();
                 await Task.Run(async () =>
                 {
-                    FFmpegUtil.Extract(SelectAudioPath, newFolderPath, Sample, Bt, channel, "2");
+                    await FFmpegUtil.Extract(SelectAudioPath, newFolderPath, Sample, Bt, channel, "2");
 
                 });
             }
@@ -185,7 +186,7 @@ namespace 录音转文字.UserComponent.ToolsComponent
         }
         public bool CheckAudioDevice()
         {
-            var enumerator = new NAudio.CoreAudioApi.MMDeviceEnumerator();
+            using var enumerator = new NAudio.CoreAudioApi.MMDeviceEnumerator();
             if (enumerator.EnumerateAudioEndPoints(NAudio.CoreAudioApi.DataFlow.Render, NAudio.CoreAudioApi.DeviceState.Active).Count > 0)
             {
                 return true;

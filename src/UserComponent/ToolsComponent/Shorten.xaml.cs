@@ -134,7 +134,7 @@ namespace 录音转文字.UserComponent.ToolsComponent
         /// </summary>
         public bool CheckAudioDevice()
         {
-            MMDeviceEnumerator deviceEnum = new MMDeviceEnumerator();
+            using MMDeviceEnumerator deviceEnum = new MMDeviceEnumerator();
             var devices = deviceEnum.EnumerateAudioEndPoints(DataFlow.Render, DeviceState.Active);
             if (devices.Count > 0)
             {
