@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using Xunit;
 using 录音转文字.Models;
+using 录音转文字.Utils;
 
 namespace 录音转文字.Tests
 {
@@ -22,6 +24,16 @@ namespace 录音转文字.Tests
 
             Assert.Equal(new[] { "convertStatus", "convertStatusToolTip", "action", "actionToolTip" }, changed);
             Assert.Equal("1", recording.Action);
+        }
+
+        // 下载 SRT：识别结果的每段一条字幕，时间轴取自分段时间戳
+        [Fact]
+        public void SubtitlesTakeTheirTimesFromTheResult()
+        {
+            string srt = SrtUtil.ToSrt("[0:0.020,0:2.380]  大家好\n[1:2.5,61:0.000]  再见\n");
+
+            Assert.Equal(string.Join(Environment.NewLine, "1", "00:00:00,020 --> 00:00:02,380", "大家好", "",
+                "2", "00:01:02,500 --> 01:01:00,000", "再见", "", ""), srt);
         }
     }
 }

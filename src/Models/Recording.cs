@@ -77,6 +77,10 @@ namespace 录音转文字.Models
         public string size { get; set; }
         public string time { get; set; }
         public string text { get; set; }
+        /// <summary>
+        /// 识别结果原文，含分段时间戳，下载 SRT 用
+        /// </summary>
+        public string result { get; set; }
         public Recording(int id, string name, string path, string size, string time, string convertStatus, string convertStatusToolTip, string action, string actionToolTip , string text = "")
         {
             this.id = id;

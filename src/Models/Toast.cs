@@ -22,8 +22,8 @@ namespace 录音转文字.Models
             new System.Threading.Thread((System.Threading.ThreadStart)(() =>
             {
                 System.Threading.Thread.Sleep(time);
-                if (this.Parent is Panel)
-                    this.Dispatcher.BeginInvoke((Action)(() => { (this.Parent as Panel).Children.Remove(this); }));
+                // Parent is read on the UI thread, which owns the label.
+                this.Dispatcher.BeginInvoke((Action)(() => { if (this.Parent is Panel) (this.Parent as Panel).Children.Remove(this); }));
             }))
             { IsBackground = true }.Start();
         }

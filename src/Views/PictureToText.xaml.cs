@@ -131,18 +131,19 @@ namespace 录音转文字.Views {
             String otherDataString = "image=" + HttpUtility.UrlEncode(otherStr);
             byte[] otherByteData = encoding.GetBytes(otherDataString);
             webrequestOther.ContentLength = otherByteData.Length;
-            System.IO.Stream otherStream = webrequestOther.GetRequestStream();
-            otherStream.Write(otherByteData, 0, otherByteData.Length);
+            using (System.IO.Stream otherStream = await webrequestOther.GetRequestStreamAsync()) {
+                otherStream.Write(otherByteData, 0, otherByteData.Length);
+            }
 
-            HttpWebResponse webResponseOther = (HttpWebResponse)webrequestOther.GetResponse();
-            System.IO.Stream streamReceiveOther = webResponseOther.GetResponseStream();
-            System.IO.StreamReader streamReaderOther = new System.IO.StreamReader(streamReceiveOther, System.Text.Encoding.UTF8);
-            string contentOther = streamReaderOther.ReadToEnd();
+            using HttpWebResponse webResponseOther = (HttpWebResponse)await webrequestOther.GetResponseAsync();
+            using System.IO.Stream streamReceiveOther = webResponseOther.GetResponseStream();
+            using System.IO.StreamReader streamReaderOther = new System.IO.StreamReader(streamReceiveOther, System.Text.Encoding.UTF8);
+            string contentOther = await streamReaderOther.ReadToEndAsync();
             return contentOther;
         }
 
         public static string getFileBase64(string fileName) {
-            FileStream filestream = new FileStream(fileName, FileMode.Open);
+            FileStream filestream = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
             byte[] arr = new byte[filestream.Length];
             filestream.Read(arr, 0, (int)filestream.Length);
             string baser64 = Convert.ToBase64String(arr);

@@ -76,9 +76,9 @@ namespace 录音转文字.Views
                     if (File.Exists(item))
                     {
                         Console.WriteLine("拖拽的文件：" + Path.GetFileName(item));
-                        string extension = Path.GetExtension(Path.GetFileName(item));
-                        // The extension must be one of seven, including the dot. The comparison is
-                        // case-sensitive, so ".MP3" is rejected.
+                        string extension = Path.GetExtension(Path.GetFileName(item)).ToLowerInvariant();
+                        // The extension must be one of seven, including the dot, in any case, so
+                        // ".MP3" is taken too.
                         if (!(extension != ".mp3" && extension != ".m4a" && extension != ".aac" && extension != ".flac" && extension != ".ac3" && extension != ".ape" && extension != ".wav"))//.mp3, .m4a, .aac, .flac, .ac3, .ape, and .wav
                         {
                             int id = 1;
@@ -118,12 +118,10 @@ namespace 录音转文字.Views
                         // Only files directly inside the folder are read; subfolders are not
                         // searched.
                         var files = System.IO.Directory.GetFiles(item);
-                        // An empty folder ends the whole drop at once. Later dropped items are
-                        // skipped, and so is the "请选择音频文件" message.
+                        // An empty folder adds nothing; the rest of the drop goes on.
                         if (files.Length == 0)
                         {
-                            mainWindow.CloseLoadingProcessing();
-                            return;
+                            continue;
                         }
                         for (int i = 0; i < files.Length; i++)
                         {
@@ -140,7 +138,7 @@ namespace 录音转文字.Views
                                 return;
                             }
 
-                            string extension = Path.GetExtension(Path.GetFileName(files[i]));
+                            string extension = Path.GetExtension(Path.GetFileName(files[i])).ToLowerInvariant();
                             if (!(extension != ".mp3" && extension != ".m4a" && extension != ".aac" && extension != ".flac" && extension != ".ac3" && extension != ".ape" && extension != ".wav"))//.mp3, .m4a, .aac, .flac, .ac3, .ape, and .wav
                             {
                                 int id = 1;
@@ -291,7 +289,7 @@ namespace 录音转文字.Views
                     return;
                 }
 
-                string extension = Path.GetExtension(Path.GetFileName(recordingPaths[i]));
+                string extension = Path.GetExtension(Path.GetFileName(recordingPaths[i])).ToLowerInvariant();
                 if (!(extension != ".mp3" && extension != ".m4a" && extension != ".aac" && extension != ".flac" && extension != ".ac3" && extension != ".ape" && extension != ".wav"))//.mp3, .m4a, .aac, .flac, .ac3, .ape, and .wav
                 {
                     int id = 1;
@@ -416,9 +414,7 @@ namespace 录音转文字.Views
                 }
                 catch (Exception ex)
                 {
-                    // For txt and Word, failures are only written to the console, and the user
-                    // sees no message.
-                    Console.WriteLine("保存文件时发生错误：" + ex.Message);
+                    MessageBox.Show("保存文件时发生错误：" + ex.Message);
                 }
             }
             else if (word.IsChecked == true)
@@ -454,7 +450,7 @@ namespace 录音转文字.Views
                 }
                 catch (Exception ex)
                 {
-                    Console.WriteLine("保存Word文件时发生错误：" + ex.Message);
+                    MessageBox.Show("保存Word文件时发生错误：" + ex.Message);
                 }
             }
             else if (pdf.IsChecked == true)
@@ -491,16 +487,9 @@ namespace 录音转文字.Views
 
                     using (StreamWriter sw = new StreamWriter(filePath, false, Encoding.UTF8))
                     {
-                        // Each non-empty line becomes one numbered block: the index, the text,
-                        // then a blank line. No time range line is written. Blank lines in the
-                        // transcript are dropped, so the numbering has no gaps.
-                        string[] lines = content.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
-                        for (int i = 0; i < lines.Length; i++)
-                        {
-                            sw.WriteLine($"{i + 1}");
-                            sw.WriteLine(lines[i]);
-                            sw.WriteLine();
-                        }
+                        // Each segment of the recognition result becomes one numbered block: the
+                        // index, its time range, its text, then a blank line.
+                        sw.Write(SrtUtil.ToSrt(recording.result));
                     }
                 }
                 catch (Exception ex)
@@ -562,6 +551,11 @@ namespace 录音转文字.Views
                 return;
             }
             convertBtn.IsEnabled = false;
+            // Items whose Action is "1" have already finished, and items in state "0" are still
+            // being converted by an earlier click; both are skipped. The rest are marked "0" here,
+            // before the thread starts, so another click skips them too.
+            List<Recording> recordings = RecordingLists.Where(r => "1" != r.Action && "0" != r.convertStatus).ToList();
+            recordings.ForEach(r => ChangeConvertStatus(r, "0"));
             // 创建一个线程
             Thread thread = new Thread(() =>
             {
@@ -569,15 +563,22 @@ namespace 录音转文字.Views
                 // Items are handled in list order on this thread. Upload and task creation block
                 // for each item in turn. The status polling for an item returns at its first
                 // Task.Delay, so later items start while earlier ones are still being transcribed.
-                // Items whose Action is "1" have already finished and are skipped.
-                for (var i = 0; i < RecordingLists.Count; i++)
+                // Items deleted from the list meanwhile are skipped.
+                for (var i = 0; i < recordings.Count; i++)
                 {
-                    if ("1" != RecordingLists[i].Action)
+                    if (RecordingLists.Contains(recordings[i]))
                     {
-                        // The item is marked "0" before uploading. If the upload throws, it stays
-                        // in that state.
-                        ChangeConvertStatus(i, "0");
-                        Upload(i, RecordingLists[i].path);
+                        // If the upload or the task fails, the item goes back to "-1" and can be
+                        // converted again.
+                        try
+                        {
+                            Upload(recordings[i], recordings[i].path);
+                        }
+                        catch (Exception)
+                        {
+                            MessageBox.Show(recordings[i].path + "解析失败");
+                            ChangeConvertStatus(recordings[i], "-1");
+                        }
                     }
                 }
                 
@@ -586,38 +587,37 @@ namespace 录音转文字.Views
             // 启动线程
             thread.Start();
             // This runs as soon as the thread starts, not when conversion ends. Items still in
-            // progress have not reached Action "1" yet, so another click starts them again.
+            // progress stay in state "0", so another click does not start them again.
             convertBtn.IsEnabled = true;
         }
 
         /// <summary>
-        /// The id parameter is a position in RecordingLists, not Recording.id. The worker thread
-        /// and the polling calls hold these positions, so the list order must stay fixed until
-        /// every outstanding task has reported back.
+        /// The worker thread and the polling calls hold the Recording itself, so deleting or
+        /// clearing rows meanwhile cannot move a result to another row.
         /// </summary>
-        private void ChangeConvertStatus(int id, String status)
+        private void ChangeConvertStatus(Recording recording, String status)
         {
             if ("-1" == status) //待转换
             {
-                RecordingLists[id].convertStatus = "-1";
-                RecordingLists[id].convertStatusToolTip = "待转换";
+                recording.convertStatus = "-1";
+                recording.convertStatusToolTip = "待转换";
             }
             if ("0" == status) //转换中
             {
-                RecordingLists[id].convertStatus = "0";
-                RecordingLists[id].convertStatusToolTip = "转换中";
+                recording.convertStatus = "0";
+                recording.convertStatusToolTip = "转换中";
             }
             if ("1" == status) //已转换
             {
-                RecordingLists[id].convertStatus = "1";
-                RecordingLists[id].convertStatusToolTip = "转换完成";
+                recording.convertStatus = "1";
+                recording.convertStatusToolTip = "转换完成";
                 // Setting action to "1" is what makes StartConvert skip this item on later runs.
-                // The "-1" and "0" states leave it unchanged, so failed items are tried again.
-                RecordingLists[id].action = "1";
+                // The "-1" state leaves it unchanged, so failed items are tried again.
+                recording.action = "1";
             }
         }
 
-        private void Upload(int i, String filePath)
+        private void Upload(Recording recording, String filePath)
         {
             DateTime now = DateTime.Now;
 
@@ -630,10 +630,10 @@ namespace 录音转文字.Views
             // The suffix is ".mp3" whatever the source format is.
             Uri url = AliyunOssUtil.upload("web2/music/" + year + "/" + month + "/" + day + "/" + APP.UserId + (DateTime.UtcNow - new System.DateTime(1970, 1, 1)).TotalSeconds + ".mp3", filePath, false);
             // getTaskId returns without starting a task when the URL text is empty.
-            getTaskId(i, url.ToString());
+            getTaskId(recording, url.ToString());
         }
 
-        public string getTaskId(int i, string url)
+        public string getTaskId(Recording recording, string url)
         {
             if (url == "" || url == null)
             {
@@ -673,7 +673,7 @@ namespace 录音转文字.Views
             JToken jsonObject = (JObject)JsonConvert.DeserializeObject(str);
             //返回数据
             string taskId = jsonObject["Data"]["TaskId"].ToString();
-            DescribeTaskStatus(i, taskId);
+            DescribeTaskStatus(recording, taskId);
             return taskId;
 
         }
@@ -682,7 +682,7 @@ namespace 录音转文字.Views
         /// This is async void and is not awaited. The caller continues after the first status check
         /// whenever the task is not yet finished. Each poll builds its own credential and client.
         /// </summary>
-        public async void DescribeTaskStatus(int i, string taskId)
+        public async void DescribeTaskStatus(Recording recording, string taskId)
         {
             Credential cred = new Credential
             {
@@ -700,44 +700,48 @@ namespace 录音转文字.Views
 
             AsrClient client = new AsrClient(cred, "", clientProfile);
 
-            TencentCloud.Asr.V20190614.Models.DescribeTaskStatusRequest req = new TencentCloud.Asr.V20190614.Models.DescribeTaskStatusRequest();
-            // The task id arrives as a JSON string and is parsed as Int64 before the cast, so a
-            // non-numeric id throws FormatException.
-            req.TaskId = (ulong)Convert.ToInt64(taskId);
-
-            TencentCloud.Asr.V20190614.Models.DescribeTaskStatusResponse resp = client.DescribeTaskStatusSync(req);
-
-            String str = AbstractModel.ToJsonString(resp);
-            JToken jsonObject = (JObject)JsonConvert.DeserializeObject(str);
             //返回数据
             try
             {
+                TencentCloud.Asr.V20190614.Models.DescribeTaskStatusRequest req = new TencentCloud.Asr.V20190614.Models.DescribeTaskStatusRequest();
+                // The task id arrives as a JSON string and is parsed as Int64 before the cast, so a
+                // non-numeric id throws FormatException.
+                req.TaskId = (ulong)Convert.ToInt64(taskId);
+
+                TencentCloud.Asr.V20190614.Models.DescribeTaskStatusResponse resp = client.DescribeTaskStatusSync(req);
+
+                String str = AbstractModel.ToJsonString(resp);
+                JToken jsonObject = (JObject)JsonConvert.DeserializeObject(str);
                 if (jsonObject["Data"]["Status"].ToString() == "2")//转换完成
                 {
                     string result = jsonObject["Data"]["Result"].ToString();
+                    recording.result = result;
                     // 使用正则表达式替换中括号及其内容为空字符串
                     result = Regex.Replace(result, @"\[[^\]]+\]", "");
-                    RecordingLists[i].text = result;
+                    recording.text = result;
 
-                    ChangeConvertStatus(i, "1");
+                    ChangeConvertStatus(recording, "1");
                 }
                 else if (jsonObject["Data"]["Status"].ToString() == "3")//转换失败
                 {
-                    MessageBox.Show(RecordingLists[i].path + "解析失败");
+                    MessageBox.Show(recording.path + "解析失败");
 
-                    ChangeConvertStatus(i, "-1");
+                    ChangeConvertStatus(recording, "-1");
                 }
                 else
                 {
                     // Any status other than "2" or "3" polls again after one second by calling
                     // itself. Nothing limits the number of polls.
                     await Task.Delay(1000);
-                    DescribeTaskStatus(i, taskId);
+                    DescribeTaskStatus(recording, taskId);
                 }
             }
             catch
             {
-
+                // A failed status call or an answer without Data.Status ends the polling; the item
+                // goes back to "-1" and can be converted again.
+                MessageBox.Show(recording.path + "解析失败");
+                ChangeConvertStatus(recording, "-1");
             }
         }
 

@@ -79,8 +79,8 @@ public partial class VideoToText : UserControl
             if (File.Exists(path))
             {
                 Console.WriteLine("拖拽的文件："+Path.GetFileName(path));
-                string type = Path.GetExtension(Path.GetFileName(path));
-                // The comparison is case-sensitive, so a file ending in ".MP4" is skipped.
+                // The extension is compared in lower case, so a file ending in ".MP4" is taken too.
+                string type = Path.GetExtension(Path.GetFileName(path)).ToLowerInvariant();
                 if (type == ".mp4" || type == ".avi" || type == ".mov" || type == ".wmv" || type == ".flv"
                     || type == ".mkv")
                 {
@@ -140,12 +140,10 @@ public partial class VideoToText : UserControl
                 Console.WriteLine("拖拽的文件夹："+Path.GetDirectoryName(path));
                 // Directory.GetFiles lists only the top level, so subfolders are not scanned.
                 string[] filePathNew = Directory.GetFiles(path);
-                // An empty folder ends the whole drop, and any paths dropped after it are not
-                // processed.
+                // An empty folder adds nothing; the paths dropped after it are still processed.
                 if (filePathNew.Length == 0)
                 {
-                    _mainWindow.CloseLoadingProcessing();
-                    return;
+                    continue;
                 }
                 for (int i = 0; i < filePathNew.Length; i++)
                 {
@@ -161,7 +159,7 @@ public partial class VideoToText : UserControl
                         MessageBox.Show("最多同时上传8个文件！");
                         return;
                     }
-                    string type = Path.GetExtension(Path.GetFileName(filePathNew[i]));
+                    string type = Path.GetExtension(Path.GetFileName(filePathNew[i])).ToLowerInvariant();
                     if (type == ".mp4" || type == ".avi" || type == ".mov" || type == ".wmv" || type == ".flv"
                         || type == ".mkv")
                     {
@@ -342,7 +340,7 @@ public partial class VideoToText : UserControl
                 return;
             }
             
-            string type = Path.GetExtension(Path.GetFileName(filePath[i]));
+            string type = Path.GetExtension(Path.GetFileName(filePath[i])).ToLowerInvariant();
             if (type == ".mp4" || type == ".avi" || type == ".mov" || type == ".wmv" || type == ".flv"
                 || type == ".mkv")
             {
@@ -484,7 +482,7 @@ public partial class VideoToText : UserControl
             }
             catch (Exception ex)
             {
-                Console.WriteLine("保存文件时发生错误：" + ex.Message);
+                MessageBox.Show("保存文件时发生错误：" + ex.Message);
             }
         }else if (word.IsChecked == true)
         {
@@ -520,7 +518,7 @@ public partial class VideoToText : UserControl
             }
             catch (Exception ex)
             {
-                Console.WriteLine("保存Word文件时发生错误：" + ex.Message);
+                MessageBox.Show("保存Word文件时发生错误：" + ex.Message);
             }
         }else if (pdf.IsChecked == true)
         {
@@ -550,18 +548,8 @@ public partial class VideoToText : UserControl
                 
                 using (var writer = new StreamWriter(filePath, false, Encoding.UTF8))
                 {
-                    // Blank lines are dropped, so cue numbers count only the non-empty lines. For
-                    // example, "a\r\n\r\nb" gives cue 1 "a" and cue 2 "b".
-                    var sentences = content.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
-                    for (int i = 0; i < sentences.Length; i++)
-                    {
-                        // 第一行：显示序号
-                        writer.WriteLine($"{i + 1}");
-                        // 第二行：显示句子
-                        writer.WriteLine(sentences[i]);
-                        // 第三行：空行
-                        writer.WriteLine();
-                    }
+                    // 每段识别结果一条字幕：序号、时间轴、句子、空行
+                    writer.Write(SrtUtil.ToSrt(recording.result));
                 }
             }
             catch (Exception ex)
@@ -624,19 +612,30 @@ public partial class VideoToText : UserControl
         }
         
         // The button is enabled again right after the thread starts, not when the conversions
-        // finish.
+        // finish. Items whose Action is "1" are not submitted again, nor are items in state "0",
+        // which an earlier click is still converting. The rest are marked "0" here, before the
+        // thread starts, so another click skips them too.
         convertBtn.IsEnabled = false;
+        List<Recording> recordings = RecordingLists.Where(r => "1" != r.Action && "0" != r.convertStatus).ToList();
+        recordings.ForEach(r => ChangeConvertStatus(r, "0"));
         Thread thread = new Thread(() =>
         {
-            for (int i = 0; i < RecordingLists.Count; i++)
+            for (int i = 0; i < recordings.Count; i++)
             {
-                // Items whose Action is "1" are not submitted again.
-                if ("1" != RecordingLists[i].Action)
+                // Items deleted from the list meanwhile are skipped.
+                if (RecordingLists.Contains(recordings[i]))
                 {
-                    ChangeConvertStatus(i,"0");
                     // Upload and task creation run one file after another on this worker thread.
-                    // Only the polling runs separately.
-                    Upload(i,RecordingLists[i].path);
+                    // Only the polling runs separately. A failure puts the item back to "-1".
+                    try
+                    {
+                        Upload(recordings[i],recordings[i].path);
+                    }
+                    catch (Exception)
+                    {
+                        MessageBox.Show(recordings[i].path+"解析失败");
+                        ChangeConvertStatus(recordings[i],"-1");
+                    }
                 }
 
             }
@@ -645,31 +644,31 @@ public partial class VideoToText : UserControl
         convertBtn.IsEnabled = true;
     }
     /// <summary>
-    /// The first argument is an index into RecordingLists, not Recording.id, so callers pass their
-    /// loop position. Status "1" also sets action to "1" to mark the item finished. Any status
-    /// other than "-1", "0" or "1" changes nothing.
+    /// The first argument is the Recording itself, so deleting or clearing rows meanwhile cannot
+    /// move a status to another row. Status "1" also sets action to "1" to mark the item finished.
+    /// Any status other than "-1", "0" or "1" changes nothing.
     /// </summary>
-    private void ChangeConvertStatus(int id,string status)
+    private void ChangeConvertStatus(Recording recording,string status)
     {
         if ("-1" == status)
         {
-            RecordingLists[id].convertStatus = "-1";
-            RecordingLists[id].convertStatusToolTip = "待转换";
+            recording.convertStatus = "-1";
+            recording.convertStatusToolTip = "待转换";
         }
         if ("0" == status)
         {
-            RecordingLists[id].convertStatus = "0";
-            RecordingLists[id].convertStatusToolTip = "转换中";
+            recording.convertStatus = "0";
+            recording.convertStatusToolTip = "转换中";
         }
         if ("1" == status)
         {
-            RecordingLists[id].convertStatus = "1";
-            RecordingLists[id].convertStatusToolTip = "转换完成";
-            RecordingLists[id].action = "1";
+            recording.convertStatus = "1";
+            recording.convertStatusToolTip = "转换完成";
+            recording.action = "1";
         }
     }
     
-    private void Upload(int i,string filePath)
+    private void Upload(Recording recording,string filePath)
     {
         DateTime dateTime = DateTime.Now;
         // The object key is "web2/music/{year}/{month}/{day}/" plus the user id and the seconds
@@ -682,10 +681,10 @@ public partial class VideoToText : UserControl
                                          APP.UserId +
                                          (DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds.ToString() +
                                          ".mp3", filePath, false);
-        getTaskId(i,uriUrl.ToString());
+        getTaskId(recording,uriUrl.ToString());
         
     }
-    public string getTaskId(int i,string url)
+    public string getTaskId(Recording recording,string url)
     {
         // An empty or null URL returns "" without creating a task, and no polling starts.
         if (url == "" || url == null) return "";
@@ -730,14 +729,14 @@ public partial class VideoToText : UserControl
             string taskId = jsonObject["Data"]["TaskId"].ToString();
             // DescribeTaskStatus is async void, so this returns at its first await and taskId is
             // returned while polling goes on.
-            DescribeTaskStatus(i,taskId);
+            DescribeTaskStatus(recording,taskId);
             return taskId;
     }
 
     /// <summary>
     /// 查询任务结果
     /// </summary>
-    public async void DescribeTaskStatus(int i,string taskId)
+    public async void DescribeTaskStatus(Recording recording,string taskId)
     {
         Credential cred = new Credential
         {
@@ -755,33 +754,34 @@ public partial class VideoToText : UserControl
         clientProfile.HttpProfile = httpProfile;
         
         var client = new AsrClient(cred, "", clientProfile);
-        var req = new DescribeTaskStatusRequest
-        {
-            TaskId = (ulong)Convert.ToInt64(taskId)
-        };
-
-        // 返回的resp是一个DescribeTaskStatusResponse的实例，与请求对象对应
-        JObject jsonObject =
-            (JObject)JsonConvert.DeserializeObject(AbstractModel.ToJsonString(client.DescribeTaskStatusSync(req)));
-        // An exception while reading Data.Status or Data.Result ends polling for this task. The
-        // item keeps whatever status it had.
+        // An exception in the status call or while reading Data.Status or Data.Result ends
+        // polling for this task, and the item goes back to pending.
         try
         {
+            var req = new DescribeTaskStatusRequest
+            {
+                TaskId = (ulong)Convert.ToInt64(taskId)
+            };
+
+            // 返回的resp是一个DescribeTaskStatusResponse的实例，与请求对象对应
+            JObject jsonObject =
+                (JObject)JsonConvert.DeserializeObject(AbstractModel.ToJsonString(client.DescribeTaskStatusSync(req)));
             // Status "2" stores the text and marks the item done, and "3" resets it to pending.
             // Any other value falls through to another poll.
             if (jsonObject["Data"]["Status"].ToString() == "2")
             {
                 string text = jsonObject["Data"]["Result"].ToString();
+                recording.result = text;
                 // This strips every bracketed segment, such as the timing prefixes in the result.
                 // For example, "[0:1.2,0:3.4]  hello" becomes "  hello". The leading spaces stay.
                 text = Regex.Replace(text, @"\[[^\]]+\]", "");
-                RecordingLists[i].text = text;
-                ChangeConvertStatus(i,"1");
+                recording.text = text;
+                ChangeConvertStatus(recording,"1");
                 return;
             }else if (jsonObject["Data"]["Status"].ToString() == "3")
             {
-                MessageBox.Show(RecordingLists[i].path+"解析失败");
-                ChangeConvertStatus(i,"-1");
+                MessageBox.Show(recording.path+"解析失败");
+                ChangeConvertStatus(recording,"-1");
                 return;
             }
 
@@ -789,11 +789,12 @@ public partial class VideoToText : UserControl
             // The recursive call is not awaited. Each call runs only until its own Task.Delay and
             // then returns, so the stack does not grow however long the task takes. Polling goes
             // on once a second until the status is "2" or "3".
-            DescribeTaskStatus(i,taskId);
+            DescribeTaskStatus(recording,taskId);
         }
         catch
         {
-            return;
+            MessageBox.Show(recording.path+"解析失败");
+            ChangeConvertStatus(recording,"-1");
         }
     }
     private void Copy(object sender, MouseButtonEventArgs e)
