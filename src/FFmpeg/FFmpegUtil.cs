@@ -19,8 +19,6 @@ namespace 录音转文字.FFmpeg
         /// ffmpeg.exe must sit in the application folder beside the executable.
         /// </summary>
         private static string ffmpegPath = AppDomain.CurrentDomain.BaseDirectory + "ffmpeg.exe";
-        private Process myProcess;
-        private TaskCompletionSource<bool> eventHandled;
         /// <summary>
         /// 裁剪音频方法.
         /// </summary>
@@ -33,14 +31,10 @@ namespace 录音转文字.FFmpeg
             // Deletes the preview file 试听.mp3 first. -y lets ffmpeg overwrite an existing output
             // instead of stopping to ask.
             DeletePath();
-            string inputFile_ = inputFile;
-            string outputFile_ = outputFile;
-            string start_time_ = start_time;
-            string end_time_ = end_time;
             // -ss and -to come after -i, so ffmpeg seeks on the output side, which is accurate but
             // decodes from the start. The times go in unquoted and must contain no spaces, e.g.
             // "00:00:05" or "12.5".
-            string arguments = "-y -i \"" + inputFile_ + "\" -ss " + start_time_ + " -to " + end_time_ + " \"" + outputFile_ + "\" ";
+            string arguments = "-y -i \"" + inputFile + "\" -ss " + start_time + " -to " + end_time + " \"" + outputFile + "\" ";
             Process myProcess = new Process
             {
                 StartInfo =
@@ -61,7 +55,7 @@ namespace 录音转文字.FFmpeg
             // Exit code 0 is the only success check; the output file itself is not inspected.
             if (myProcess.ExitCode == 0)
             {
-                Finish(type, outputFile_);
+                Finish(type, outputFile);
             }
             else
             {
@@ -88,13 +82,9 @@ namespace 录音转文字.FFmpeg
         public static async Task Splicing(string inputFile1, string inputFile2, string outputFile, string second, string type = "0")
         {
             DeletePath();
-            string inputFile1_ = inputFile1;
-            string inputFile2_ = inputFile2;
-            string outputFile_ = outputFile;
-            string second_ = second;
             // Joins file 1, then `second` seconds of generated silence (aevalsrc=0), then file 2.
             // For example, "1.5" puts a 1.5 s gap between the two recordings.
-            string arguments = "-y -i \"" + inputFile1_ + "\" -f lavfi -i \"aevalsrc=0:d=" + second_ + "\" -i \"" + inputFile2_ + "\" -filter_complex \"[0:a][1:a][2:a]concat=n=3:v=0:a=1[aout]\" -map \"[aout]\" \"" + outputFile_ + "\"";
+            string arguments = "-y -i \"" + inputFile1 + "\" -f lavfi -i \"aevalsrc=0:d=" + second + "\" -i \"" + inputFile2 + "\" -filter_complex \"[0:a][1:a][2:a]concat=n=3:v=0:a=1[aout]\" -map \"[aout]\" \"" + outputFile + "\"";
             Process myProcess = new Process
             {
                 StartInfo =
@@ -111,7 +101,7 @@ namespace 录音转文字.FFmpeg
             myProcess.WaitForExit();
             if (myProcess.ExitCode == 0)
             {
-                Finish(type, outputFile_);
+                Finish(type, outputFile);
             }
             else
             {
@@ -131,16 +121,11 @@ namespace 录音转文字.FFmpeg
         /// <summary>
         /// 提取音频.
         /// </summary>
-        /// <param name="inputFilePath_">输入路径</param>
-        /// <param name="outputFilePath_">输出路径</param>
-        public static async Task Extract(string inputFilePath_, string outputFilePath_, string sampleRate_, string bitRate_, string channels_, string type = "0")
+        /// <param name="inputFilePath">输入路径</param>
+        /// <param name="outputFilePath">输出路径</param>
+        public static async Task Extract(string inputFilePath, string outputFilePath, string sampleRate, string bitRate, string channels, string type = "0")
         {
             DeletePath();
-            string inputFilePath = inputFilePath_;
-            string outputFilePath = outputFilePath_;
-            string sampleRate = sampleRate_;
-            string bitRate = bitRate_;
-            string channels = channels_;
             // -ar takes the sample rate in Hz and -ac the channel count. "k" is appended to the
             // bitrate, so "128" becomes 128 kbit/s. The container comes from the output extension.
             string arguments = "-y -i \"" + inputFilePath + "\" -ar " + sampleRate + " -b:a " + bitRate + "k -ac " + channels + " \"" + outputFilePath + "\"";
@@ -181,12 +166,9 @@ namespace 录音转文字.FFmpeg
         /// <summary>
         /// 音量增减
         /// </summary>
-        public static void Volume(string inputFilePath_, string outputFilePath_, string volume_, string type = "0")
+        public static void Volume(string inputFilePath, string outputFilePath, string volume, string type = "0")
         {
             DeletePath();
-            string inputFilePath = inputFilePath_;
-            string outputFilePath = outputFilePath_;
-            string volume = volume_;
             // The volume filter takes a factor or a dB value, e.g. "0.5" halves the amplitude, "2"
             // doubles it, "6dB" raises it by 6 dB.
             string arguments = "-y -i \"" + inputFilePath + "\" -af \"volume=" + volume + "\" \"" + outputFilePath + "\"";
@@ -227,10 +209,8 @@ namespace 录音转文字.FFmpeg
         /// <summary>
         /// 格式转化
         /// </summary>
-        public static void Format(string inputFilePath_, string outputFilePath_)
+        public static void Format(string inputFilePath, string outputFilePath)
         {
-            string inputFilePath = inputFilePath_;
-            string outputFilePath = outputFilePath_;
             // The target format is chosen from the output file's extension. This always finishes
             // as a download ("2"), never as a preview, and does not remove the preview file first.
             string arguments = "-y -i \"" + inputFilePath + "\" \"" + outputFilePath + "\"";
@@ -271,27 +251,21 @@ namespace 录音转文字.FFmpeg
         /// <summary>
         /// 添加背景音乐.
         /// </summary>
-        /// <param name="inputFilePath_">人声录音</param>
-        /// <param name="inputBackgroundPath_">背景音频</param>
-        /// <param name="bgmVolum_">音量控制</param>
-        /// <param name="delay_">延迟</param>
-        public static void AddBgm(string inputFilePath_, string inputBackgroundPath_, string outputFilePath_, string audioVolum_, string bgmVolum_, int delay_, int duration_, string type = "0")
+        /// <param name="inputFilePath">人声录音</param>
+        /// <param name="inputBackgroundPath">背景音频</param>
+        /// <param name="bgmVolume">音量控制</param>
+        /// <param name="delaySeconds">延迟</param>
+        public static void AddBgm(string inputFilePath, string inputBackgroundPath, string outputFilePath, string audioVolume, string bgmVolume, int delaySeconds, int duration, string type = "0")
         {
             DeletePath();
-            string inputFilePath___ = inputFilePath_;
-            string inputBackgroundPath = inputBackgroundPath_;
-            string outputFilePath = outputFilePath_;
-            string audioVolum = audioVolum_;
-            string bgmVolum = bgmVolum_;
-            // delay_ is in seconds and adelay expects milliseconds, e.g. 3 becomes 3000.
-            int delay = delay_ * 1000;
-            int duration = duration_;
-            // Input 0 is the background and input 1 is the voice. bgmVolum applies to the
-            // background, and audioVolum applies to the voice. The background loops endlessly and
+            // adelay expects milliseconds, so a delay of 3 seconds becomes 3000.
+            int delay = delaySeconds * 1000;
+            // Input 0 is the background and input 1 is the voice. bgmVolume applies to the
+            // background, and audioVolume applies to the voice. The background loops endlessly and
             // is cut by atrim=00:{duration}, which means start 0 and end at duration seconds. The
             // voice is delayed on both channels ("3000|3000"). amix with duration=longest runs to
             // the end of the longer stream. The graph is unquoted, so no value may contain spaces.
-            string arguments = string.Format("-i  \"{0}\" -vn -i  \"{1}\"  -vn -y  -filter_complex [0:a]volume={2}[d0];[d0]aloop=loop=-1:size=2e+09[aconcat];[aconcat]atrim=00:{3}[acut];[1]adelay={4}|{5},volume={6}[del1];[acut][del1]amix=2:duration=longest  \"{7}\"", inputBackgroundPath, inputFilePath___, bgmVolum, duration, delay, delay, audioVolum, outputFilePath);
+            string arguments = string.Format("-i  \"{0}\" -vn -i  \"{1}\"  -vn -y  -filter_complex [0:a]volume={2}[d0];[d0]aloop=loop=-1:size=2e+09[aconcat];[aconcat]atrim=00:{3}[acut];[1]adelay={4}|{5},volume={6}[del1];[acut][del1]amix=2:duration=longest  \"{7}\"", inputBackgroundPath, inputFilePath, bgmVolume, duration, delay, delay, audioVolume, outputFilePath);
             Process myProcess = new Process
             {
                 StartInfo =
@@ -328,10 +302,8 @@ namespace 录音转文字.FFmpeg
         /// <summary>
         /// 提取音频
         /// </summary>
-        public static void ExtractAudio(string inputFilePath_, string outputFilePath_)
+        public static void ExtractAudio(string inputFilePath, string outputFilePath)
         {
-            string inputFilePath = inputFilePath_;
-            string outputFilePath = outputFilePath_;
             // -vn drops any video. Audio is always re-encoded with libmp3lame, so the output is
             // MP3 whatever its extension, and the ffmpeg build must include that encoder.
             string arguments = "-y -i \"" + inputFilePath + "\" -vn -acodec libmp3lame \"" + outputFilePath + "\"";
@@ -371,15 +343,13 @@ namespace 录音转文字.FFmpeg
         /// <summary>
         /// 音频缩减
         /// </summary>
-        /// <param name="pause_">停顿时间（毫秒，最小）</param>
-        public static void Shorten(string inputFilePath_, string outputFilePath_, int pause_, string type = "0")
+        /// <param name="pauseMilliseconds">停顿时间（毫秒，最小）</param>
+        public static void Shorten(string inputFilePath, string outputFilePath, int pauseMilliseconds, string type = "0")
         {
             DeletePath();
-            string inputFilePath = inputFilePath_;
-            string outputFilePath = outputFilePath_;
-            // pause_ is in milliseconds and silenceremove takes seconds, e.g. 500 becomes "0.5"
-            // whatever the machine's culture.
-            string pause = (pause_ * 0.001).ToString(CultureInfo.InvariantCulture);
+            // silenceremove takes seconds, so 500 milliseconds becomes "0.5" whatever the machine's
+            // culture.
+            string pause = (pauseMilliseconds * 0.001).ToString(CultureInfo.InvariantCulture);
             // stop_periods=-1 applies throughout the file. Stretches quieter than -55 dB are cut
             // where they last at least stop_duration, and shorter pauses are kept.
             string arguments = " -y -i \"" + inputFilePath + "\" -af silenceremove=stop_periods=-1:stop_duration=" + pause + ":stop_threshold=-55dB \"" + outputFilePath + "\" ";
@@ -418,10 +388,8 @@ namespace 录音转文字.FFmpeg
         /// <summary>
         /// md5修改
         /// </summary>
-        public static void Md5(string inputFilePath_, string outputFilePath_)
+        public static void Md5(string inputFilePath, string outputFilePath)
         {
-            string inputFilePath = inputFilePath_;
-            string outputFilePath = outputFilePath_;
             // A fresh GUID with the dashes removed is written as a metadata tag. Each run's output
             // then differs in bytes, and so in hash, from the input and from earlier runs,
             // wherever the container keeps the tag.
