@@ -89,7 +89,7 @@ namespace 录音转文字.UserComponent
         }
 
         //试听
-        private void ClickAution(object sender, RoutedEventArgs e)
+        private void ClickAudition(object sender, RoutedEventArgs e)
         {
             if (SelectAudioPath1 == "") {
                 MessageBox.Show("请先选择第一个音频...");
@@ -100,7 +100,7 @@ namespace 录音转文字.UserComponent
                 MessageBox.Show("请选择第二个音频...");
                 return;
             }
-            StratWork(1);
+            StartWork(1);
         }
 
         private void ClickExport(object sender, RoutedEventArgs e)
@@ -115,7 +115,7 @@ namespace 录音转文字.UserComponent
                 MessageBox.Show("请选择第二个音频...");
                 return;
             }
-            StratWork(2);
+            StartWork(2);
         }
 
         //开始执行音频拼接
@@ -124,40 +124,40 @@ namespace 录音转文字.UserComponent
         private string SelectAudioName1 = "";
         private string SelectAudioName2 = "";
         private string delay = "";
-        private async void StratWork(int Type)
+        private async void StartWork(int type)
         {
-            if (Type == 1) //试听
+            if (type == 1) //试听
             {
                 if (!CheckAudioDevice()) //先判断当前音频设备是否可用
                 {
                     return;
                 }
-                string  newFolderPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "试听.mp3");
+                string  outputPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "试听.mp3");
                 _mainWindow.ShowLoading();
                 await Task.Run(async () =>
                 {
-                    await FFmpegUtil.Splicing(SelectAudioPath1, SelectAudioPath2, newFolderPath, delay, "1");
+                    await FFmpegUtil.Splicing(SelectAudioPath1, SelectAudioPath2, outputPath, delay, "1");
                 });
             }
             else //拼接导出
             {
                 System.Windows.Forms.FolderBrowserDialog dialog = new System.Windows.Forms.FolderBrowserDialog();
                 dialog.RootFolder = Environment.SpecialFolder.Desktop;
-                string selectFile;
+                string selectedPath;
                 if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
-                    selectFile = dialog.SelectedPath;
+                    selectedPath = dialog.SelectedPath;
                 }
                 else
                 {
                     _mainWindow.CloseLoading();
                     return;
                 }
-                string newFolderPath = Path.Combine(selectFile, SelectAudioName1 + "_" + ((DateTimeOffset)DateTimeOffset.Now.UtcDateTime - new DateTimeOffset(1970, 1, 1, 0, 0, 0, TimeSpan.Zero)).TotalMilliseconds.ToString() + "_音频拼接.mp3");
+                string outputPath = Path.Combine(selectedPath, SelectAudioName1 + "_" + (DateTimeOffset.Now.UtcDateTime - new DateTimeOffset(1970, 1, 1, 0, 0, 0, TimeSpan.Zero)).TotalMilliseconds.ToString() + "_音频拼接.mp3");
                 _mainWindow.ShowLoading();
                 await Task.Run(async () =>
                 {
-                    await FFmpegUtil.Splicing(SelectAudioPath1, SelectAudioPath2, newFolderPath, delay, "0");
+                    await FFmpegUtil.Splicing(SelectAudioPath1, SelectAudioPath2, outputPath, delay, "0");
                 });
             }
         }

@@ -32,8 +32,8 @@ namespace 录音转文字.UserComponent.ToolsComponent
         /// Volumes are kept as strings because they are handed to FFmpegUtil.AddBgm unchanged. The
         /// sliders limit them to the whole multiples 1 to 10.
         /// </summary>
-        private String AudioVolum = "1";
-        private String BgmVolum = "1";
+        private String AudioVolume = "1";
+        private String BgmVolume = "1";
 
         /// <summary>
         /// Whole seconds of the main audio, set only when that file is picked. It stays 0 until
@@ -48,7 +48,7 @@ namespace 录音转文字.UserComponent.ToolsComponent
 
             
         }
-        private void ClickAution(object sender, RoutedEventArgs e)
+        private void ClickAudition(object sender, RoutedEventArgs e)
         {
             if (this.SelectAudioName1 == "")
             {
@@ -60,7 +60,7 @@ namespace 录音转文字.UserComponent.ToolsComponent
                 MessageBox.Show("请选择背景音乐...");
                 return;
             }
-            StratWork(1);
+            StartWork(1);
 
         }
         private void ClickExport(object sender, RoutedEventArgs e)
@@ -75,16 +75,16 @@ namespace 录音转文字.UserComponent.ToolsComponent
                 MessageBox.Show("请选择背景音乐...");
                 return;
             }
-            StratWork(2);
+            StartWork(2);
         }
 
         /// <summary>
         /// Type 1 previews into a fixed file in the application folder. Any other value asks for a
         /// folder and exports with a timestamped name.
         /// </summary>
-        private async void StratWork(int Type)
+        private async void StartWork(int type)
         {
-            if (1 == Type)
+            if (1 == type)
             {
                 // Checked before building a preview, because a preview needs an output device to
                 // be heard.
@@ -93,24 +93,24 @@ namespace 录音转文字.UserComponent.ToolsComponent
                     return;
                 }
                 string path = AppDomain.CurrentDomain.BaseDirectory;
-                String newFolderPath = System.IO.Path.Combine(path, "试听.mp3");
+                String outputPath = System.IO.Path.Combine(path, "试听.mp3");
                 _mainWindow.ShowLoading();
                 await Task.Run(async () =>
                 {
                     // The length argument is the main audio plus the delay plus the tail. For
                     // example, 60 s of speech with a 3 s delay and a 2 s tail gives 65.
-                    FFmpegUtil.AddBgm(SelectAudioPath1, SelectAudioPath2, newFolderPath, AudioVolum, BgmVolum, Delay, Continuation+Delay+TotalSeconds,"1");
+                    FFmpegUtil.AddBgm(SelectAudioPath1, SelectAudioPath2, outputPath, AudioVolume, BgmVolume, Delay, Continuation+Delay+TotalSeconds,"1");
 
                 });
             }
             else
             {
-                System.Windows.Forms.FolderBrowserDialog openFileDialog = new System.Windows.Forms.FolderBrowserDialog();
-                openFileDialog.RootFolder = System.Environment.SpecialFolder.Desktop;
+                System.Windows.Forms.FolderBrowserDialog dialog = new System.Windows.Forms.FolderBrowserDialog();
+                dialog.RootFolder = System.Environment.SpecialFolder.Desktop;
                 string path = "";
-                if (openFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
-                    path = openFileDialog.SelectedPath;
+                    path = dialog.SelectedPath;
                 }
                 else
                 {
@@ -120,11 +120,11 @@ namespace 录音转文字.UserComponent.ToolsComponent
                 // The name is the main audio's name plus the milliseconds since 1970 UTC, so
                 // repeated exports get different names. TotalMilliseconds is a double, so the name
                 // can contain a decimal point.
-                String newFolderPath = System.IO.Path.Combine(path, SelectAudioName1 + "_" + ((DateTimeOffset)DateTimeOffset.Now.UtcDateTime - new DateTimeOffset(1970, 1, 1, 0, 0, 0, TimeSpan.Zero)).TotalMilliseconds.ToString() + "加背景音.mp3");
+                String outputPath = System.IO.Path.Combine(path, SelectAudioName1 + "_" + (DateTimeOffset.Now.UtcDateTime - new DateTimeOffset(1970, 1, 1, 0, 0, 0, TimeSpan.Zero)).TotalMilliseconds.ToString() + "加背景音.mp3");
                 _mainWindow.ShowLoading();
                 await Task.Run(async () =>
                 {
-                    FFmpegUtil.AddBgm(SelectAudioPath1, SelectAudioPath2, newFolderPath, AudioVolum, BgmVolum, Delay, Continuation + Delay + TotalSeconds,"0");
+                    FFmpegUtil.AddBgm(SelectAudioPath1, SelectAudioPath2, outputPath, AudioVolume, BgmVolume, Delay, Continuation + Delay + TotalSeconds,"0");
 
                 });
             }
@@ -166,8 +166,7 @@ namespace 录音转文字.UserComponent.ToolsComponent
                 // becomes 65.
                 using (Mp3FileReader reader = new Mp3FileReader(SelectAudioPath1))
                 {
-                    TimeSpan totalTime = reader.TotalTime;
-                    this.TotalSeconds = (int)totalTime.TotalSeconds; 
+                    this.TotalSeconds = (int)reader.TotalTime.TotalSeconds;
                 }
             }
         }
@@ -197,16 +196,16 @@ namespace 录音转文字.UserComponent.ToolsComponent
                 this.TwoAudio.Text = name;
             }
         }
-        private void PauseOriVoiumChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
+        private void AudioVolumeChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
             // The slider snaps to whole ticks, so the cast yields "1" through "10".
-            AudioVolum = ((int)audioSlider.Value).ToString();
-            oriText.Text = AudioVolum + "倍";
+            AudioVolume = ((int)audioSlider.Value).ToString();
+            oriText.Text = AudioVolume + "倍";
         }
-        private void PauseBgmVoiumChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
+        private void BgmVolumeChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
-            BgmVolum = ((int)bgmSlider.Value).ToString();
-            bgmText.Text = BgmVolum + "倍";
+            BgmVolume = ((int)bgmSlider.Value).ToString();
+            bgmText.Text = BgmVolume + "倍";
         }
         private void DelayChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {

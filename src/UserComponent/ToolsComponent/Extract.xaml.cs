@@ -49,14 +49,14 @@ namespace 录音转文字.UserComponent.ToolsComponent
                 new TypeModel("立体声",false),
             };
         }
-        private void ClickAution(object sender, RoutedEventArgs e)
+        private void ClickAudition(object sender, RoutedEventArgs e)
         {
             if (this.SelectAudioPath == "")
             {
                 MessageBox.Show("请先选择音频...");
                 return;
             }
-            StratWork(1);
+            StartWork(1);
 
         }
         private void ClickExport(object sender, RoutedEventArgs e)
@@ -66,39 +66,39 @@ namespace 录音转文字.UserComponent.ToolsComponent
                 MessageBox.Show("请先选择音频...");
                 return;
             }
-            StratWork(2);
+            StartWork(2);
         }
 
-        private async void StratWork(int Type)
+        private async void StartWork(int type)
         {
-            if (1 == Type)
+            if (1 == type)
             {
                 if (!CheckAudioDevice())
                 {
                     return;
                 }
                 string path = AppDomain.CurrentDomain.BaseDirectory;
-                String newFolderPath = System.IO.Path.Combine(path, "试听.mp3");
+                String outputPath = System.IO.Path.Combine(path, "试听.mp3");
                 // These values are copied on the UI thread, so the background task uses the
                 // settings as they were at the click.
-                String Sample = SampleRate;
-                String Bt = BitRate;
+                String sampleRate = SampleRate;
+                String bitRate = BitRate;
                 String channel = Channel;
                 _mainWindow.ShowLoading();
                 await Task.Run(async () =>
                 {
-                    await FFmpegUtil.Extract(SelectAudioPath, newFolderPath, Sample,Bt, channel,"1");
+                    await FFmpegUtil.Extract(SelectAudioPath, outputPath, sampleRate,bitRate, channel,"1");
 
                 });
             }
             else
             {
-                System.Windows.Forms.FolderBrowserDialog openFileDialog = new System.Windows.Forms.FolderBrowserDialog();
-                openFileDialog.RootFolder = System.Environment.SpecialFolder.Desktop;
+                System.Windows.Forms.FolderBrowserDialog dialog = new System.Windows.Forms.FolderBrowserDialog();
+                dialog.RootFolder = System.Environment.SpecialFolder.Desktop;
                 string path = "";
-                if (openFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
-                    path = openFileDialog.SelectedPath;
+                    path = dialog.SelectedPath;
                 }
                 else
                 {
@@ -107,14 +107,14 @@ namespace 录音转文字.UserComponent.ToolsComponent
                 }
                 // The name is the source name plus the milliseconds since 1970 UTC plus a suffix.
                 // The double can add a decimal part.
-                String newFolderPath = System.IO.Path.Combine(path, SelectAudioName + "_" + ((DateTimeOffset)DateTimeOffset.Now.UtcDateTime - new DateTimeOffset(1970, 1, 1, 0, 0, 0, TimeSpan.Zero)).TotalMilliseconds.ToString() + "_音频修改.mp3");
-                String Sample = SampleRate;
-                String Bt = BitRate;
+                String outputPath = System.IO.Path.Combine(path, SelectAudioName + "_" + (DateTimeOffset.Now.UtcDateTime - new DateTimeOffset(1970, 1, 1, 0, 0, 0, TimeSpan.Zero)).TotalMilliseconds.ToString() + "_音频修改.mp3");
+                String sampleRate = SampleRate;
+                String bitRate = BitRate;
                 String channel = Channel;
                 _mainWindow.ShowLoading();
                 await Task.Run(async () =>
                 {
-                    await FFmpegUtil.Extract(SelectAudioPath, newFolderPath, Sample, Bt, channel, "2");
+                    await FFmpegUtil.Extract(SelectAudioPath, outputPath, sampleRate, bitRate, channel, "2");
 
                 });
             }

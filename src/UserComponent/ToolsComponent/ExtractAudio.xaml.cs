@@ -69,12 +69,12 @@ namespace 录音转文字.UserComponent.ToolsComponent
                 MessageBox.Show("请先选择视频...");
                 return;
             }
-            System.Windows.Forms.FolderBrowserDialog openFileDialog = new System.Windows.Forms.FolderBrowserDialog();
-            openFileDialog.RootFolder = System.Environment.SpecialFolder.Desktop;
+            System.Windows.Forms.FolderBrowserDialog dialog = new System.Windows.Forms.FolderBrowserDialog();
+            dialog.RootFolder = System.Environment.SpecialFolder.Desktop;
             string path = "";
-            if (openFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                path = openFileDialog.SelectedPath;
+                path = dialog.SelectedPath;
             }
             else
             {
@@ -83,12 +83,12 @@ namespace 录音转文字.UserComponent.ToolsComponent
             }
             // The millisecond timestamp keeps repeated exports of the same video from sharing a
             // name.
-            String newFolderPath = System.IO.Path.Combine(path, SelectAudioName + "_" + ((DateTimeOffset)DateTimeOffset.Now.UtcDateTime - new DateTimeOffset(1970, 1, 1, 0, 0, 0, TimeSpan.Zero)).TotalMilliseconds.ToString() + "音频提取.mp3");
+            String outputPath = System.IO.Path.Combine(path, SelectAudioName + "_" + (DateTimeOffset.Now.UtcDateTime - new DateTimeOffset(1970, 1, 1, 0, 0, 0, TimeSpan.Zero)).TotalMilliseconds.ToString() + "音频提取.mp3");
             _mainWindow.ShowLoading();
             // FFmpeg runs off the UI thread so the window stays responsive.
             await Task.Run(async () =>
             {
-                FFmpegUtil.ExtractAudio(SelectAudioPath, newFolderPath);
+                FFmpegUtil.ExtractAudio(SelectAudioPath, outputPath);
 
             });
         }

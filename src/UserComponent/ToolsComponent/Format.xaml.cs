@@ -26,11 +26,11 @@ namespace 录音转文字.UserComponent.ToolsComponent
         /// <summary>
         /// Matches the aac radio button, which starts out checked.
         /// </summary>
-        private String ForamtType = "aac";
+        private String FormatType = "aac";
         public Format()
         {
             InitializeComponent();
-            ForamtType = "aac";
+            FormatType = "aac";
         }
         //浏览音频
         private async void ClickSelect(object sender, MouseButtonEventArgs e)
@@ -69,19 +69,19 @@ namespace 录音转文字.UserComponent.ToolsComponent
                 MessageBox.Show("请先选择音频...");
                 return;
             }
-            // This panel only exports. StratWork does nothing when Type is 1.
-            StratWork(2);
+            // This panel only exports. StartWork does nothing when type is 1.
+            StartWork(2);
         }
-        private async void StratWork(int Type)
+        private async void StartWork(int type)
         {
-            if (1 != Type)
+            if (1 != type)
             {
-                System.Windows.Forms.FolderBrowserDialog openFileDialog = new System.Windows.Forms.FolderBrowserDialog();
-                openFileDialog.RootFolder = System.Environment.SpecialFolder.Desktop;
+                System.Windows.Forms.FolderBrowserDialog dialog = new System.Windows.Forms.FolderBrowserDialog();
+                dialog.RootFolder = System.Environment.SpecialFolder.Desktop;
                 string path = "";
-                if (openFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
-                    path = openFileDialog.SelectedPath;
+                    path = dialog.SelectedPath;
                 }
                 else
                 {
@@ -89,13 +89,13 @@ namespace 录音转文字.UserComponent.ToolsComponent
                     return;
                 }
                 // The chosen type becomes the file extension, for example "song_<ms>格式转换.flac".
-                String newFolderPath = System.IO.Path.Combine(path, SelectAudioName + "_" + ((DateTimeOffset)DateTimeOffset.Now.UtcDateTime - new DateTimeOffset(1970, 1, 1, 0, 0, 0, TimeSpan.Zero)).TotalMilliseconds.ToString() + "格式转换." + ForamtType);
+                String outputPath = System.IO.Path.Combine(path, SelectAudioName + "_" + (DateTimeOffset.Now.UtcDateTime - new DateTimeOffset(1970, 1, 1, 0, 0, 0, TimeSpan.Zero)).TotalMilliseconds.ToString() + "格式转换." + FormatType);
                 _mainWindow.ShowLoading();
                 await Task.Run(async () =>
                 {
                     // Only the two paths are passed, so the chosen format reaches
                     // FFmpegUtil.Format only through the output extension.
-                    FFmpegUtil.Format(SelectAudioPath, newFolderPath);
+                    FFmpegUtil.Format(SelectAudioPath, outputPath);
                 });
             }
         }
@@ -105,25 +105,25 @@ namespace 录音转文字.UserComponent.ToolsComponent
         /// </summary>
         private void ClickType1(object sender, RoutedEventArgs e)
         {
-            ForamtType = "aac";
+            FormatType = "aac";
         }
         private void ClickType2(object sender, RoutedEventArgs e)
         {
-            ForamtType = "mov";
+            FormatType = "mov";
         }
         private void ClickType3(object sender, RoutedEventArgs e)
         {
-            ForamtType = "wav";
+            FormatType = "wav";
         }
 
         private void ClickType4(object sender, RoutedEventArgs e)
         {
-            ForamtType = "flac";
+            FormatType = "flac";
         }
 
         private void ClickType5(object sender, RoutedEventArgs e)
         {
-            ForamtType = "m4a";
+            FormatType = "m4a";
         }
     }
 }

@@ -77,12 +77,12 @@ namespace 录音转文字.UserComponent.ToolsComponent
             }
             // The milliseconds since the Unix epoch make repeated exports of the same video get
             // different names, since the value grows with each call.
-            string newFolderPath = System.IO.Path.Combine(selectedPath, SelectAudioName + "_" + (DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds.ToString() + "修改MD5.mp4");
+            string outputPath = System.IO.Path.Combine(selectedPath, SelectAudioName + "_" + (DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds.ToString() + "修改MD5.mp4");
 
             // Loading is shown only once a folder is chosen, and the re-encode runs off the UI
             // thread.
             _mainWindow.ShowLoading();
-            await Task.Run(async () => { FFmpegUtil.Md5(SelectAudioPath, newFolderPath); });
+            await Task.Run(async () => { FFmpegUtil.Md5(SelectAudioPath, outputPath); });
         }
     }
 }

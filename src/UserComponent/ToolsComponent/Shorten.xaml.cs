@@ -22,20 +22,20 @@ namespace 录音转文字.UserComponent.ToolsComponent
         /// Pause threshold in milliseconds, kept in step with the slider; it starts at 120 to match
         /// the slider's initial value.
         /// </summary>
-        private int cy = 120;
+        private int pause = 120;
 
         public Shorten()
         {
             InitializeComponent();
         }
-        private void ClickAution(object sender, RoutedEventArgs e)
+        private void ClickAudition(object sender, RoutedEventArgs e)
         {
             if (SelectAudioName == "")
             {
                 MessageBox.Show("请先选择音频...");
                 return;
             }
-            StratWork(1);
+            StartWork(1);
         }
         private void ClickExport(object sender, RoutedEventArgs e)
         {
@@ -44,23 +44,23 @@ namespace 录音转文字.UserComponent.ToolsComponent
                 MessageBox.Show("请先选择音频...");
                 return;
             }
-            StratWork(2);
+            StartWork(2);
         }
         /// <summary>
         /// Type 1 renders a preview into the application folder and passes "1"; any other value
         /// asks for a folder and exports with "0".
         /// </summary>
-        private async void StratWork(int Type)
+        private async void StartWork(int type)
         {
-            if (1 == Type)
+            if (1 == type)
             {
                 // Checked first, so no preview is rendered when there is no active output device.
                 if (!CheckAudioDevice()) return;
                 // Every preview writes to the same file name in the application folder.
-                string newFolderPath = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "试听.mp3");
+                string outputPath = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "试听.mp3");
 
                 _mainWindow.ShowLoading();
-                await Task.Run(async () => { FFmpegUtil.Shorten(SelectAudioPath, newFolderPath, cy, "1"); });
+                await Task.Run(async () => { FFmpegUtil.Shorten(SelectAudioPath, outputPath, pause, "1"); });
             }
             else
             {
@@ -76,20 +76,20 @@ namespace 录音转文字.UserComponent.ToolsComponent
 
                 // The millisecond timestamp keeps exports of the same audio into one folder under
                 // different names.
-                string newFolderPath = System.IO.Path.Combine(selectedPath, SelectAudioName + "_" + (DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds.ToString() + "缩短停顿.mp3");
+                string outputPath = System.IO.Path.Combine(selectedPath, SelectAudioName + "_" + (DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds.ToString() + "缩短停顿.mp3");
 
                 _mainWindow.ShowLoading();
-                await Task.Run(async () => { FFmpegUtil.Shorten(SelectAudioPath, newFolderPath, cy, "0"); });
+                await Task.Run(async () => { FFmpegUtil.Shorten(SelectAudioPath, outputPath, pause, "0"); });
             }
         }
         private void shortChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
             // The cast truncates the slider value, so 120.7 becomes 120.
-            cy = (int)shortSlider.Value;
-            shortText.Text = cy.ToString() + "ms";
+            pause = (int)shortSlider.Value;
+            shortText.Text = pause.ToString() + "ms";
             // The one value is both the pause length that triggers shortening and the length
             // pauses are cut to.
-            shortDescText.Text = "注：将时长大于" + cy.ToString() + "毫秒的停顿缩短到" + cy.ToString() + "毫秒";
+            shortDescText.Text = "注：将时长大于" + pause.ToString() + "毫秒的停顿缩短到" + pause.ToString() + "毫秒";
         }
 
         private void PlayAudio(string Url)

@@ -60,14 +60,14 @@ namespace 录音转文字.UserComponent.ToolsComponent
 
         }
 
-        private void ClickAution(object sender, RoutedEventArgs e)
+        private void ClickAudition(object sender, RoutedEventArgs e)
         {
             if (SelectAudioName == "")
             {
                 MessageBox.Show("请先选择音频...");
                 return;
             }
-            StratWork(1);
+            StartWork(1);
         }
         private void ClickExport(object sender, RoutedEventArgs e)
         {
@@ -76,23 +76,23 @@ namespace 录音转文字.UserComponent.ToolsComponent
                 MessageBox.Show("请先选择音频...");
                 return;
             }
-            StratWork(2);
+            StartWork(2);
         }
         /// <summary>
         /// Type 1 renders a preview into the application folder and passes "1"; any other value
         /// asks for a folder and exports with "0".
         /// </summary>
-        private async void StratWork(int Type)
+        private async void StartWork(int type)
         {
-            if (1 == Type)
+            if (1 == type)
             {
                 // Checked first, so no preview is rendered when there is no active output device.
                 if (!CheckAudioDevice()) return;
                 // Every preview writes to the same file name in the application folder.
-                string newFolderPath = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "试听.mp3");
+                string outputPath = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "试听.mp3");
 
                 _mainWindow.ShowLoading();
-                await Task.Run(async () => { FFmpegUtil.Volume(SelectAudioPath, newFolderPath, volume, "1"); });
+                await Task.Run(async () => { FFmpegUtil.Volume(SelectAudioPath, outputPath, volume, "1"); });
             }
             else
             {
@@ -108,16 +108,16 @@ namespace 录音转文字.UserComponent.ToolsComponent
 
                 // The millisecond timestamp keeps exports of the same audio into one folder under
                 // different names.
-                string newFolderPath = System.IO.Path.Combine(selectedPath, SelectAudioName + "_" + (DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds.ToString() + "音量放大.mp3");
+                string outputPath = System.IO.Path.Combine(selectedPath, SelectAudioName + "_" + (DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds.ToString() + "音量放大.mp3");
                 _mainWindow.ShowLoading();
-                await Task.Run(async () => { FFmpegUtil.Volume(SelectAudioPath, newFolderPath, volume, "0"); });
+                await Task.Run(async () => { FFmpegUtil.Volume(SelectAudioPath, outputPath, volume, "0"); });
             }
         }
         private void PlayAudio(string Url)
         {
             NAudioPlayerUtil.Instance.Play(Url, false);
         }
-        private void PauseValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
+        private void VolumeChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
             // The slider snaps to whole steps from 1 to 10, so the cast drops nothing; a value of
             // 3 gives "3".

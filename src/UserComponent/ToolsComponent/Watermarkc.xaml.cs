@@ -13,7 +13,7 @@ namespace 录音转文字.UserComponent.ToolsComponent
     /// </summary>
     public partial class Watermarkc : UserControl
     {
-        private string VudioUrl = "";
+        private string VideoUrl = "";
         private MainWindow _mainWindow = Application.Current.Windows.Cast<Window>().FirstOrDefault(window => window is MainWindow) as MainWindow;
         public Watermarkc()
         {
@@ -23,7 +23,7 @@ namespace 录音转文字.UserComponent.ToolsComponent
         /// Copies the parsed link, while ClickExport downloads it; both check sign-in, membership
         /// and a non-empty box first.
         /// </summary>
-        private void ClickAution(object sender, RoutedEventArgs e)
+        private void ClickCopy(object sender, RoutedEventArgs e)
         {
             if (UserInfo.GetSettingString("userid") == null || "" == UserInfo.GetSettingString("userid"))
             {
