@@ -14,59 +14,59 @@ namespace 录音转文字.Api
         private ICallback _callback;
         public static async Task<JObject> requestSynth(string requestUrl, string cmd, JObject param)
         {
-            JObject jObject = Param.requestParam(cmd, param);
+            JObject body = Param.requestParam(cmd, param);
             HttpClient httpClient = new HttpClient(new HttpClientHandler
             {
                 Proxy = null
             });
-            string value = JsonConvert.SerializeObject(jObject);
-            string text = requestUrl.Replace("c=", "|").Split('|')[1].Split('&')[0];
-            string text2 = APP.MachineId;
+            string json = JsonConvert.SerializeObject(body);
+            string code = requestUrl.Replace("c=", "|").Split('|')[1].Split('&')[0];
+            string machineId = APP.MachineId;
             string aeskey = "";
-            for (int i = 0; i < text2.Length; i += 4)
+            for (int i = 0; i < machineId.Length; i += 4)
             {
-                aeskey = aeskey + text2[i]; // 跳4
+                aeskey = aeskey + machineId[i]; // 跳4
             }
-            StringContent content = new StringContent(AesUtil.Encrypt(value, "winp" + text + aeskey), System.Text.Encoding.UTF8, "application/json");
-            JObject jObject2 = JObject.Parse(await (await httpClient.PostAsync(requestUrl, content)).Content.ReadAsStringAsync());
-            if (jObject2.ContainsKey("code") && "200" != jObject2["code"].ToString())
+            StringContent content = new StringContent(AesUtil.Encrypt(json, "winp" + code + aeskey), System.Text.Encoding.UTF8, "application/json");
+            JObject response = JObject.Parse(await (await httpClient.PostAsync(requestUrl, content)).Content.ReadAsStringAsync());
+            if (response.ContainsKey("code") && "200" != response["code"].ToString())
             {
-                MessageBox.Show(jObject2["message"].ToString());
+                MessageBox.Show(response["message"].ToString());
                 return null;
             }
-            return JObject.Parse(AesUtil.Decrypt(jObject2["data"].ToString(), "winp" + text + aeskey));
+            return JObject.Parse(AesUtil.Decrypt(response["data"].ToString(), "winp" + code + aeskey));
         }
 
         public static async Task<JObject> request(string requestUrl, string cmd, JObject param)
         {
-            JObject jObject = Param.requestParam(cmd, param);
+            JObject body = Param.requestParam(cmd, param);
             HttpClient httpClient = new HttpClient(new HttpClientHandler
             {
                 Proxy = null
             });
-            string value = JsonConvert.SerializeObject(jObject);
-            string text = requestUrl.Replace("c=", "|").Split('|')[1].Split('&')[0];
-            StringContent content = new StringContent(DesUtil.Encrypt(value, "my" + text + "wi"), System.Text.Encoding.UTF8, "text/html");
-            return JsonConvert.DeserializeObject<JObject>(DesUtil.Decrypt(await (await httpClient.PostAsync(requestUrl, content)).Content.ReadAsStringAsync(), "my" + text + "wi"));
+            string json = JsonConvert.SerializeObject(body);
+            string code = requestUrl.Replace("c=", "|").Split('|')[1].Split('&')[0];
+            StringContent content = new StringContent(DesUtil.Encrypt(json, "my" + code + "wi"), System.Text.Encoding.UTF8, "text/html");
+            return JsonConvert.DeserializeObject<JObject>(DesUtil.Decrypt(await (await httpClient.PostAsync(requestUrl, content)).Content.ReadAsStringAsync(), "my" + code + "wi"));
         }
 
         public static async Task<JObject> requestWorks(string requestUrl, string cmd, JObject param)
         {
-            JObject jObject = Param.requestParam(cmd, param);
+            JObject body = Param.requestParam(cmd, param);
             HttpClient httpClient = new HttpClient();
-            string value = JsonConvert.SerializeObject(jObject);
-            string text = "my" + requestUrl.Replace("c=", "|").Split('|')[1].Split('&')[0] + "wi";
-            StringContent content = new StringContent(DesUtil.Encrypt(value, text), System.Text.Encoding.UTF8, "application/json");
-            return JsonConvert.DeserializeObject<JObject>(DesUtil.Decrypt(JObject.Parse(await (await httpClient.PostAsync(requestUrl, content)).Content.ReadAsStringAsync())["data"].ToString(), text));
+            string json = JsonConvert.SerializeObject(body);
+            string key = "my" + requestUrl.Replace("c=", "|").Split('|')[1].Split('&')[0] + "wi";
+            StringContent content = new StringContent(DesUtil.Encrypt(json, key), System.Text.Encoding.UTF8, "application/json");
+            return JsonConvert.DeserializeObject<JObject>(DesUtil.Decrypt(JObject.Parse(await (await httpClient.PostAsync(requestUrl, content)).Content.ReadAsStringAsync())["data"].ToString(), key));
         }
 
         public static async Task<JObject> requestAdvertisement(string requestUrl, string cmd, JObject param)
         {
-            JObject para = Param.requestParam(cmd, param);
+            JObject body = Param.requestParam(cmd, param);
             HttpClient httpClient = new HttpClient();
-            StringContent content = new StringContent(JsonConvert.SerializeObject(para), System.Text.Encoding.UTF8, "application/json");
-            JObject jObject = JObject.Parse(await (await httpClient.PostAsync(requestUrl, content)).Content.ReadAsStringAsync());
-            jObject["message"].ToString();
+            StringContent content = new StringContent(JsonConvert.SerializeObject(body), System.Text.Encoding.UTF8, "application/json");
+            JObject response = JObject.Parse(await (await httpClient.PostAsync(requestUrl, content)).Content.ReadAsStringAsync());
+            response["message"].ToString();
             return null;
         }
     }
