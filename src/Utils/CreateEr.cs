@@ -16,9 +16,7 @@ namespace 录音转文字.Utils
             QRCodeGenerator qrGenerator = new QRCodeGenerator();
             QRCodeData qrCodeData = qrGenerator.CreateQrCode(url, QRCodeGenerator.ECCLevel.Q); 
             QRCode qrCode = new QRCode(qrCodeData);
-            ImageSource imageSource;
-            imageSource = Imaging.CreateBitmapSourceFromHBitmap(qrCode.GetGraphic(100, System.Drawing.Color.Black, System.Drawing.Color.White,null,15,6,true).GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
-            return imageSource;
+            return Imaging.CreateBitmapSourceFromHBitmap(qrCode.GetGraphic(100, System.Drawing.Color.Black, System.Drawing.Color.White,null,15,6,true).GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
         }
     }
 }

@@ -13,15 +13,14 @@ namespace 录音转文字.Utils
         /// 加密数据
         /// </summary>
         /// <param name="text"></param>
-        public static string Encrypt(string text, string Key)
+        public static string Encrypt(string text, string key)
         {
             try
             {
-                string sKey = Key;
                 DES des = new DESCryptoServiceProvider();
                 des.Mode = CipherMode.ECB;
                 des.Padding = PaddingMode.PKCS7;
-                des.Key = System.Text.ASCIIEncoding.UTF8.GetBytes(sKey);
+                des.Key = Encoding.UTF8.GetBytes(key);
                 ICryptoTransform desEncrypt = des.CreateEncryptor();
                 byte[] byt = Encoding.UTF8.GetBytes(text);
                 MemoryStream ms = new MemoryStream();
@@ -29,7 +28,7 @@ namespace 录音转文字.Utils
                 cs.Write(byt, 0, byt.Length);
                 cs.FlushFinalBlock();
                 cs.Close();
-                return Convert.ToBase64String(ms.ToArray()); ;
+                return Convert.ToBase64String(ms.ToArray());
 
                
             }
@@ -46,14 +45,13 @@ namespace 录音转文字.Utils
         /// 解密数据
         /// </summary>
         /// <param name="ciphertext"></param>
-        public static string Decrypt(string ciphertext, string Key)
+        public static string Decrypt(string ciphertext, string key)
         {
            
-            string sKey = Key;
             SymmetricAlgorithm des = new DESCryptoServiceProvider();
             des.Mode = CipherMode.ECB;
             des.Padding = PaddingMode.PKCS7;
-            des.Key = System.Text.ASCIIEncoding.UTF8.GetBytes(sKey);
+            des.Key = Encoding.UTF8.GetBytes(key);
 
             ICryptoTransform desDecrypt = des.CreateDecryptor(des.Key, des.IV);//创建解密对象
 

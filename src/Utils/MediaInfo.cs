@@ -19,8 +19,8 @@ namespace 录音转文字.Utils
             try
             {
                 FileInfo fileInfo = new FileInfo(path);
-                var f = fileInfo.Length / (1024.0 * 1024.0);
-                return f.ToString("F2") + "MB";
+                var megabytes = fileInfo.Length / (1024.0 * 1024.0);
+                return megabytes.ToString("F2") + "MB";
                 //最终得到.00MB
             }
             catch (Exception ex)
@@ -39,13 +39,10 @@ namespace 录音转文字.Utils
         {
             try
             {
-                string displayTime;//声明一个变量来记录总的播放时间  
-                var timeLenth = new AudioFileReader(path);//变量赋值  
-                var tsTime = timeLenth.TotalTime;//总播放时间  
-                TimeSpan tsNew = tsTime;
-                var tsTotal = TimeSpan.FromSeconds((int)tsNew.TotalSeconds);
-                displayTime = tsTotal.ToString();//改为字符串表示形式
-                timeLenth.Dispose();
+                var reader = new AudioFileReader(path);
+                var totalTime = reader.TotalTime;//总播放时间  
+                string displayTime = TimeSpan.FromSeconds((int)totalTime.TotalSeconds).ToString();//改为字符串表示形式
+                reader.Dispose();
                 return displayTime;
             }
             catch (Exception ex)

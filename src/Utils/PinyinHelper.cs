@@ -20,19 +20,18 @@ namespace 录音转文字.Utils
                 return null;
             }
             System.Collections.ArrayList list = new System.Collections.ArrayList();
-            System.Collections.ObjectModel.ReadOnlyCollection<string> coll = chineseChar.Pinyins;
-            if (coll[1] == null)
+            System.Collections.ObjectModel.ReadOnlyCollection<string> pinyins = chineseChar.Pinyins;
+            if (pinyins[1] == null)
             {
                 MessageBox.Show("当前文字不是多音字", "");
             }
             else
             {
-                foreach (string s in coll)
+                foreach (string pinyin in pinyins)
                 {
-                    if (s != null)
+                    if (pinyin != null)
                     {
-                        string pingYingString = s.ToLower();
-                        list.Add(new ComboValueItem<string> (pingYingString));
+                        list.Add(new ComboValueItem<string> (pinyin.ToLower()));
                     }
                 }
             }

@@ -7,14 +7,12 @@ namespace 录音转文字.Utils
     public class ReadDocxUtil
     {
         public static string ReadFileContentDoc(string filePath){
-            var file = filePath;
-
             string content = "";
             FileStream fs = null;
-            if (File.Exists(file))
+            if (File.Exists(filePath))
             {
                 // 读取文件
-                fs = new FileStream(file, FileMode.Open);
+                fs = new FileStream(filePath, FileMode.Open);
 
                 try
                 {

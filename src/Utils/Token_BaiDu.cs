@@ -18,9 +18,9 @@ namespace 录音转文字.Utils
                 HttpContent content = new StringContent(jsonStr, Encoding.UTF8, "application/json");
 
                 // 发送POST请求
-                string baseString = Common.APP.BaseUrl_baiduAip + "/oauth/2.0/token?client_id=YOUR_BAIDU_CLIENT_ID&client_secret=YOUR_BAIDU_CLIENT_SECRET&grant_type=client_credentials";
+                string url = Common.APP.BaseUrl_baiduAip + "/oauth/2.0/token?client_id=YOUR_BAIDU_CLIENT_ID&client_secret=YOUR_BAIDU_CLIENT_SECRET&grant_type=client_credentials";
 
-                HttpResponseMessage response = await client.PostAsync(baseString, content);
+                HttpResponseMessage response = await client.PostAsync(url, content);
 
                 // 检查响应是否成功
                 if (response.IsSuccessStatusCode)

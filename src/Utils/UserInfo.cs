@@ -9,18 +9,18 @@ namespace 录音转文字.Utils
         {
             try
             {
-                string settingfile = ConfigurationManager.AppSettings[settingName];
-                if (settingfile == null)
+                string storedValue = ConfigurationManager.AppSettings[settingName];
+                if (storedValue == null)
                 {
                     return "";
                 }
-                else if ("" == settingfile)
+                else if ("" == storedValue)
                 {
                     return "";
                 }
                 else
                 {
-                    return DesUtil.Decrypt(settingfile,"CHANGEME");
+                    return DesUtil.Decrypt(storedValue,"CHANGEME");
                 }
                 
 
@@ -33,7 +33,7 @@ namespace 录音转文字.Utils
         }
 
         
-        public static void UpdateSettingString(string settingName, string valueName)
+        public static void UpdateSettingString(string settingName, string value)
         {
             //打开本地config文件
             Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
@@ -41,9 +41,7 @@ namespace 录音转文字.Utils
             {
                 config.AppSettings.Settings.Remove(settingName);
             }
-            string encryptString = DesUtil.Encrypt(valueName, "CHANGEME");
-          
-            config.AppSettings.Settings.Add(settingName, encryptString);
+            config.AppSettings.Settings.Add(settingName, DesUtil.Encrypt(value, "CHANGEME"));
             //保存到应用程序的配置文件中（修改 默认会为 应用程序名+exe.Config文件），以前版本是没有后边的.config的 
             config.Save(ConfigurationSaveMode.Modified);
             //刷新属性
