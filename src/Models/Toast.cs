@@ -19,12 +19,12 @@ namespace 录音转文字.Models
         public void SetTimeClose(TimeSpan time)
         {
             // A background thread, so a pending close never keeps the process alive.
-            new System.Threading.Thread((System.Threading.ThreadStart)(() =>
+            new System.Threading.Thread(() =>
             {
                 System.Threading.Thread.Sleep(time);
                 // Parent is read on the UI thread, which owns the label.
-                this.Dispatcher.BeginInvoke((Action)(() => { if (this.Parent is Panel) (this.Parent as Panel).Children.Remove(this); }));
-            }))
+                this.Dispatcher.BeginInvoke((Action)(() => { if (this.Parent is Panel panel) panel.Children.Remove(this); }));
+            })
             { IsBackground = true }.Start();
         }
     }

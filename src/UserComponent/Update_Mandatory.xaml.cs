@@ -25,11 +25,11 @@ namespace 录音转文字.UserComponent
         private void downloadNewVersionAPP(object sender, MouseButtonEventArgs e)
         {
             showMandatoryUpdatePopup.Visibility = Visibility.Collapsed;
-            showDownloadPropress.Visibility = Visibility.Visible;
+            showDownloadProgress.Visibility = Visibility.Visible;
             showDownloadComplete.Visibility = Visibility.Collapsed;
 
             WebClient wc = new WebClient();
-            string L = Common.APP.BaseUrl_update + "/windows/app/lyzwz_update.new";
+            string url = Common.APP.BaseUrl_update + "/windows/app/lyzwz_update.new";
             //下载到当前目录
             string currentDirectory = Directory.GetCurrentDirectory();
             string fileName = "lyzwz_update.new";
@@ -37,7 +37,7 @@ namespace 录音转文字.UserComponent
 
             wc.DownloadProgressChanged += wc_DownloadProgressChanged;
             wc.DownloadFileCompleted += wc_DownloadFileCompleted;
-            wc.DownloadFileAsync(new Uri(L), filePath, fileName);
+            wc.DownloadFileAsync(new Uri(url), filePath, fileName);
             wc.Dispose();
         }
         private void wc_DownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
@@ -46,10 +46,10 @@ namespace 录音转文字.UserComponent
             proBarDownLoad.Minimum = 0;
 
             //进度条最大位置 为文件大小
-            proBarDownLoad.Maximum = (int)e.TotalBytesToReceive;
+            proBarDownLoad.Maximum = e.TotalBytesToReceive;
 
             //进度条当前位置
-            proBarDownLoad.Value = (int)e.BytesReceived;
+            proBarDownLoad.Value = e.BytesReceived;
             lblPercent.Text = e.ProgressPercentage.ToString() + "%";
         }
         private void wc_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
@@ -73,12 +73,12 @@ namespace 录音转文字.UserComponent
                     MessageBox.Show(e.Error.Message);
                 }
                 showMandatoryUpdatePopup.Visibility = Visibility.Visible;
-                showDownloadPropress.Visibility = Visibility.Collapsed;
+                showDownloadProgress.Visibility = Visibility.Collapsed;
                 showDownloadComplete.Visibility = Visibility.Collapsed;
                 return;
             }
             showMandatoryUpdatePopup.Visibility = Visibility.Collapsed;
-            showDownloadPropress.Visibility = Visibility.Collapsed;
+            showDownloadProgress.Visibility = Visibility.Collapsed;
             showDownloadComplete.Visibility = Visibility.Visible;
         }
         private void UpdateApp(object sender, MouseButtonEventArgs e)

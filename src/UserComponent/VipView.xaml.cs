@@ -101,11 +101,8 @@ namespace 录音转文字.UserComponent
 
         private void Vip_Loaded(object sender, RoutedEventArgs e)
         {
-            Object o = this.vipPrice.ItemsSource;
-            Collection<VipInfoModel> v = o as Collection<VipInfoModel>;
-            VipInfoModels = v;
-            string userid = UserInfo.GetSettingString("userid");
-            info = v[selectVipIndex];
+            VipInfoModels = this.vipPrice.ItemsSource as Collection<VipInfoModel>;
+            info = VipInfoModels[selectVipIndex];
             LoadUserInfo();
         }
 
@@ -118,8 +115,7 @@ namespace 录音转文字.UserComponent
             {
                 return;
             }
-            var isinsvip = UserInfo.GetSettingString("isinsvip");
-            createRQCodeBtn();
+            createQRCodeBtn();
           
         }
 
@@ -176,10 +172,9 @@ namespace 录音转文字.UserComponent
         //选择会员类型
         private void RadioButton_Checked(object sender, RoutedEventArgs e)
         {
-            var d = (sender as FrameworkElement)?.DataContext as VipInfoModel;
-            info = d;
+            info = (sender as FrameworkElement)?.DataContext as VipInfoModel;
             selectVipIndex = info.index;
-            createRQCodeBtn();
+            createQRCodeBtn();
         }
         //选择微信支付
         private void ClickWxCharge(object sender, MouseButtonEventArgs e)
@@ -189,7 +184,7 @@ namespace 录音转文字.UserComponent
             this.zhiCanvas.Visibility = Visibility.Collapsed;
             this.wxCanvas.Visibility = Visibility.Visible;
             paymentWay = "0";
-            this.createRQCodeBtn();
+            this.createQRCodeBtn();
         }
 
         //选择支付宝支付
@@ -200,7 +195,7 @@ namespace 录音转文字.UserComponent
             this.wxCanvas.Visibility = Visibility.Collapsed;
             this.zhiCanvas.Visibility = Visibility.Visible;
             paymentWay = "1";
-            this.createRQCodeBtn();
+            this.createQRCodeBtn();
         }
 
         //支付按钮
@@ -266,7 +261,6 @@ namespace 录音转文字.UserComponent
 
 
             var jsonWx = await RequestApi.getWXPayBarcode(param);
-            var jsoStatus = jsonWx["status"].ToString();
             if (jsonWx["status"].ToString().Equals("0"))
             {
                 string str = jsonWx["code_url"].ToString();
@@ -280,7 +274,7 @@ namespace 录音转文字.UserComponent
 
         }
 
-        private void createRQCodeBtn()
+        private void createQRCodeBtn()
         {
             if (Convert.ToInt32(info.promotionPrice.Split('.')[0]) <= 100)
             {
@@ -323,9 +317,6 @@ namespace 录音转文字.UserComponent
         private async void OrderFinish()
         {
         
-            var vipend = UserInfo.GetSettingString("vipendtime");
-            var svipend = UserInfo.GetSettingString("svipendtime");
-          
 
             JObject json = await RequestApi.getPaymentInfo(null);
 
@@ -338,11 +329,7 @@ namespace 录音转文字.UserComponent
                 UserInfo.UpdateSettingString("isinsvip", json["isinsvip"].ToString());
 
             }
-            (Application.Current.Windows.Cast<Window>()
-        .FirstOrDefault(window => window is MainWindow) as MainWindow).ChangeLoginStatus();
-
-            vipend = UserInfo.GetSettingString("vipendtime");
-            svipend = UserInfo.GetSettingString("svipendtime");
+            _mainWindow.ChangeLoginStatus();
 
         }
 
@@ -355,7 +342,7 @@ namespace 录音转文字.UserComponent
                 LoadUserInfo();
                 return;
             }
-            this.createRQCodeBtn();
+            this.createQRCodeBtn();
 
         }
 
