@@ -48,12 +48,10 @@ namespace 录音转文字.Views {
                     return;
                 }
                 JArray txts = (JArray)keyValuePairs["words_result"];
-                List<string> strs = new List<string>();
                 string value = "";
                 foreach (JToken item in txts) {
-                    string txt = ((JObject)item)["words"].ToString();
+                    string txt = item["words"].ToString();
                     value += txt;
-                    strs.Add(txt);
                     _mainWindow.CloseLoading();
                 }
                 this.text.Text = value;
@@ -98,12 +96,10 @@ namespace 录音转文字.Views {
                                 return;
                             }
                             JArray txts = (JArray)keyValuePairs["words_result"];
-                            List<string> strs = new List<string>();
                             string value = "";
                             foreach (JToken item in txts) {
-                                string txt = ((JObject)item)["words"].ToString();
+                                string txt = item["words"].ToString();
                                 value += txt;
-                                strs.Add(txt);
                                 _mainWindow.CloseLoading();
                             }
                             this.text.Text = value;
@@ -122,33 +118,32 @@ namespace 录音转文字.Views {
             string token = await Token_BaiDu.getBaiDuToken();
 
             // 通用文字识别
-            string otherHost = Common.APP.BaseUrl_baiduAip + "/rest/2.0/ocr/v1/general_basic?access_token=" + token;
+            string url = Common.APP.BaseUrl_baiduAip + "/rest/2.0/ocr/v1/general_basic?access_token=" + token;
             System.Text.Encoding encoding = System.Text.Encoding.UTF8;
-            HttpWebRequest webrequestOther = (HttpWebRequest)WebRequest.Create(otherHost);
-            webrequestOther.Method = "post";
-            webrequestOther.KeepAlive = true;
-            String otherStr = getFileBase64(picturePath);
-            String otherDataString = "image=" + HttpUtility.UrlEncode(otherStr);
-            byte[] otherByteData = encoding.GetBytes(otherDataString);
-            webrequestOther.ContentLength = otherByteData.Length;
-            using (System.IO.Stream otherStream = await webrequestOther.GetRequestStreamAsync()) {
-                otherStream.Write(otherByteData, 0, otherByteData.Length);
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
+            request.Method = "post";
+            request.KeepAlive = true;
+            String image = getFileBase64(picturePath);
+            String body = "image=" + HttpUtility.UrlEncode(image);
+            byte[] bodyBytes = encoding.GetBytes(body);
+            request.ContentLength = bodyBytes.Length;
+            using (System.IO.Stream requestStream = await request.GetRequestStreamAsync()) {
+                requestStream.Write(bodyBytes, 0, bodyBytes.Length);
             }
 
-            using HttpWebResponse webResponseOther = (HttpWebResponse)await webrequestOther.GetResponseAsync();
-            using System.IO.Stream streamReceiveOther = webResponseOther.GetResponseStream();
-            using System.IO.StreamReader streamReaderOther = new System.IO.StreamReader(streamReceiveOther, System.Text.Encoding.UTF8);
-            string contentOther = await streamReaderOther.ReadToEndAsync();
-            return contentOther;
+            using HttpWebResponse response = (HttpWebResponse)await request.GetResponseAsync();
+            using System.IO.Stream responseStream = response.GetResponseStream();
+            using System.IO.StreamReader reader = new System.IO.StreamReader(responseStream, System.Text.Encoding.UTF8);
+            return await reader.ReadToEndAsync();
         }
 
         public static string getFileBase64(string fileName) {
             FileStream filestream = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-            byte[] arr = new byte[filestream.Length];
-            filestream.Read(arr, 0, (int)filestream.Length);
-            string baser64 = Convert.ToBase64String(arr);
+            byte[] bytes = new byte[filestream.Length];
+            filestream.Read(bytes, 0, (int)filestream.Length);
+            string base64 = Convert.ToBase64String(bytes);
             filestream.Close();
-            return baser64;
+            return base64;
         }
 
         private void ChangeStatus(string status) {

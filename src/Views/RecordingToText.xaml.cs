@@ -91,7 +91,6 @@ namespace 录音转文字.Views
                                 id = RecordingLists.Last().id + 1;
                             }
                             string name = Path.GetFileName(item);
-                            string path = item;
                             string size = MediaInfo.GetMediaSize(item);
                             // Files whose size or duration comes back as "0" are skipped without a
                             // message.
@@ -100,7 +99,7 @@ namespace 录音转文字.Views
                                 string duration = MediaInfo.GetVideoTime(item);
                                 if (duration != "0")
                                 {
-                                    Recording recordingFile = new Recording(id, name, path, size, duration, "-1", "待转换", "0", "", "");
+                                    Recording recordingFile = new Recording(id, name, item, size, duration, "-1", "待转换", "0", "", "");
                                     RecordingLists.Add(recordingFile);
                                     if (RecordingLists.Count != 0)
                                     {
@@ -147,14 +146,13 @@ namespace 录音转文字.Views
                                     id = RecordingLists.Last().id + 1;
                                 }
                                 string name = Path.GetFileName(files[i]);
-                                string path = files[i];
                                 string size = MediaInfo.GetMediaSize(files[i]);
                                 if (size != "0")
                                 {
                                     string duration = MediaInfo.GetVideoTime(files[i]);
                                     if (duration != "0")
                                     {
-                                        Recording recordingFile = new Recording(id, name, path, size, duration, "-1", "待转换", "0", "", "");
+                                        Recording recordingFile = new Recording(id, name, files[i], size, duration, "-1", "待转换", "0", "", "");
                                         RecordingLists.Add(recordingFile);
                                     }
                                 }
@@ -228,14 +226,13 @@ namespace 录音转文字.Views
                     id = RecordingLists.Last().id + 1;
                 }
                 string name = Path.GetFileName(recordingPaths[i]);
-                string path = recordingPaths[i];
                 string size = MediaInfo.GetMediaSize(recordingPaths[i]);
                 if (size != "0")
                 {
                     string duration = MediaInfo.GetVideoTime(recordingPaths[i]);
                     if (duration != "0")
                     {
-                        Recording recordingFile = new Recording(id, name, path, size, duration, "-1", "待转换", "0", "", "");
+                        Recording recordingFile = new Recording(id, name, recordingPaths[i], size, duration, "-1", "待转换", "0", "", "");
                         RecordingLists.Add(recordingFile);
                     }
                 }
@@ -298,14 +295,13 @@ namespace 录音转文字.Views
                         id = RecordingLists.Last().id + 1;
                     }
                     string name = Path.GetFileName(recordingPaths[i]);
-                    string path = recordingPaths[i];
                     string size = MediaInfo.GetMediaSize(recordingPaths[i]);
                     if (size != "0")
                     {
                         string duration = MediaInfo.GetVideoTime(recordingPaths[i]);
                         if (duration != "0")
                         {
-                            Recording recordingFile = new Recording(id, name, path, size, duration, "-1", "待转换", "0", "", "");
+                            Recording recordingFile = new Recording(id, name, recordingPaths[i], size, duration, "-1", "待转换", "0", "", "");
                             RecordingLists.Add(recordingFile);
                         }
                     }
@@ -650,7 +646,7 @@ namespace 录音转文字.Views
             ClientProfile clientProfile = new ClientProfile();
             // 实例化一个http选项，可选的，没有特殊需求可以跳过
             HttpProfile httpProfile = new HttpProfile();
-            httpProfile.Endpoint = ("asr.tencentcloudapi.com");
+            httpProfile.Endpoint = "asr.tencentcloudapi.com";
             clientProfile.HttpProfile = httpProfile;
 
             AsrClient client = new AsrClient(cred, "", clientProfile);
@@ -665,7 +661,7 @@ namespace 录音转文字.Views
             // DescribeTaskStatus.
             req.ResTextFormat = 0;// 固定值 0：识别结果文本(含分段时间戳) 1：识别结果详情（词级别，含标点和时间戳） 3：词级别粒度（不含标点，含时间戳）
             req.SourceType = 0;// 固定值
-            req.Url = url.ToString();
+            req.Url = url;
 
             TencentCloud.Asr.V20190614.Models.CreateRecTaskResponse resp = client.CreateRecTaskSync(req);
 
@@ -695,7 +691,7 @@ namespace 录音转文字.Views
             ClientProfile clientProfile = new ClientProfile();
             // 实例化一个http选项，可选的，没有特殊需求可以跳过
             HttpProfile httpProfile = new HttpProfile();
-            httpProfile.Endpoint = ("asr.tencentcloudapi.com");
+            httpProfile.Endpoint = "asr.tencentcloudapi.com";
             clientProfile.HttpProfile = httpProfile;
 
             AsrClient client = new AsrClient(cred, "", clientProfile);

@@ -93,7 +93,6 @@ public partial class VideoToText : UserControl
                         id = RecordingLists.Last().id+1;
                     }
                     string name = Path.GetFileName(path);
-                    string pathOld = path;
                     string size = MediaInfo.GetMediaSize(path);
                     // MediaInfo reports "0" for a size or time it cannot use. Such files are
                     // skipped without a message.
@@ -115,7 +114,7 @@ public partial class VideoToText : UserControl
                             Recording recording = new Recording(
                                 id,
                                 name,
-                                pathOld,
+                                path,
                                 size,
                                 time,
                                 "-1",
@@ -139,13 +138,13 @@ public partial class VideoToText : UserControl
             {
                 Console.WriteLine("拖拽的文件夹："+Path.GetDirectoryName(path));
                 // Directory.GetFiles lists only the top level, so subfolders are not scanned.
-                string[] filePathNew = Directory.GetFiles(path);
+                string[] folderFiles = Directory.GetFiles(path);
                 // An empty folder adds nothing; the paths dropped after it are still processed.
-                if (filePathNew.Length == 0)
+                if (folderFiles.Length == 0)
                 {
                     continue;
                 }
-                for (int i = 0; i < filePathNew.Length; i++)
+                for (int i = 0; i < folderFiles.Length; i++)
                 {
                     if (RecordingLists.Count == 8)
                     {
@@ -159,7 +158,7 @@ public partial class VideoToText : UserControl
                         MessageBox.Show("最多同时上传8个文件！");
                         return;
                     }
-                    string type = Path.GetExtension(Path.GetFileName(filePathNew[i])).ToLowerInvariant();
+                    string type = Path.GetExtension(Path.GetFileName(folderFiles[i])).ToLowerInvariant();
                     if (type == ".mp4" || type == ".avi" || type == ".mov" || type == ".wmv" || type == ".flv"
                         || type == ".mkv")
                     {
@@ -168,16 +167,15 @@ public partial class VideoToText : UserControl
                         {
                             id = RecordingLists.Last().id+1;
                         }
-                        string name = Path.GetFileName(filePathNew[i]);
-                        string pathOld = filePathNew[i];
-                        string size = MediaInfo.GetMediaSize(filePathNew[i]);
+                        string name = Path.GetFileName(folderFiles[i]);
+                        string size = MediaInfo.GetMediaSize(folderFiles[i]);
                         if ("0" == size)
                         {
                             continue;
                         }
                         else
                         {
-                            string time = MediaInfo.GetVideoTime(filePathNew[i]);
+                            string time = MediaInfo.GetVideoTime(folderFiles[i]);
                             if ("0" == time)
                             {
                                 continue;
@@ -187,7 +185,7 @@ public partial class VideoToText : UserControl
                                 Recording recording = new Recording(
                                     id,
                                     name,
-                                    pathOld,
+                                    folderFiles[i],
                                     size,
                                     time,
                                     "-1",
@@ -226,10 +224,10 @@ public partial class VideoToText : UserControl
         // of its own.
         dialog.Filter = "视频文件|*.mp4;*.avi;*.mov;*.wmv;*.flv;*.mkv;";
         dialog.Title = "录音转文字-选择视频文件";
-        string[] filePath;
+        string[] filePaths;
         if (dialog.ShowDialog().Value)
         {
-            filePath = dialog.FileNames;
+            filePaths = dialog.FileNames;
         }
         else
         {
@@ -237,7 +235,7 @@ public partial class VideoToText : UserControl
             return;
         }
 
-        for (int i = 0; i < filePath.Length; i++)
+        for (int i = 0; i < filePaths.Length; i++)
         {
             if (RecordingLists.Count == 8)
             {
@@ -257,16 +255,15 @@ public partial class VideoToText : UserControl
             {
                 id = RecordingLists.Last().id+1;
             }
-            string name = Path.GetFileName(filePath[i]);
-            string pathOld = filePath[i];
-            string size = MediaInfo.GetMediaSize(filePath[i]);
+            string name = Path.GetFileName(filePaths[i]);
+            string size = MediaInfo.GetMediaSize(filePaths[i]);
             if ("0" == size)
             {
                 continue;
             }
             else
             {
-                string time = MediaInfo.GetVideoTime(filePath[i]);
+                string time = MediaInfo.GetVideoTime(filePaths[i]);
                 if ("0" == time)
                 {
                     continue;
@@ -276,7 +273,7 @@ public partial class VideoToText : UserControl
                     Recording recording = new Recording(
                         id,
                         name,
-                        pathOld,
+                        filePaths[i],
                         size,
                         time,
                         "-1",
@@ -306,12 +303,12 @@ public partial class VideoToText : UserControl
         FolderBrowserDialog dialog = new FolderBrowserDialog();
         dialog.Description = "录音转文字-选择包含视频文件夹";
         dialog.RootFolder = System.Environment.SpecialFolder.Desktop;
-        string[] filePath;
+        string[] filePaths;
 
         if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
         {
             // Only files directly in the chosen folder are considered.
-            filePath = Directory.GetFiles(dialog.SelectedPath);
+            filePaths = Directory.GetFiles(dialog.SelectedPath);
         }
         else
         {
@@ -319,13 +316,13 @@ public partial class VideoToText : UserControl
             return;
         }
         
-        if (filePath.Length == 0)
+        if (filePaths.Length == 0)
         {
             _mainWindow.CloseLoadingProcessing();
             return;
         }
         
-        for (int i = 0; i < filePath.Length; i++)
+        for (int i = 0; i < filePaths.Length; i++)
         {
             if (RecordingLists.Count == 8)
             {
@@ -340,7 +337,7 @@ public partial class VideoToText : UserControl
                 return;
             }
             
-            string type = Path.GetExtension(Path.GetFileName(filePath[i])).ToLowerInvariant();
+            string type = Path.GetExtension(Path.GetFileName(filePaths[i])).ToLowerInvariant();
             if (type == ".mp4" || type == ".avi" || type == ".mov" || type == ".wmv" || type == ".flv"
                 || type == ".mkv")
             {
@@ -349,16 +346,15 @@ public partial class VideoToText : UserControl
                 {
                     id = RecordingLists.Last().id+1;
                 }
-                string name = Path.GetFileName(filePath[i]);
-                string pathOld = filePath[i];
-                string size = MediaInfo.GetMediaSize(filePath[i]);
+                string name = Path.GetFileName(filePaths[i]);
+                string size = MediaInfo.GetMediaSize(filePaths[i]);
                 if ("0" == size)
                 {
                     continue;
                 }
                 else
                 {
-                    string time = MediaInfo.GetVideoTime(filePath[i]);
+                    string time = MediaInfo.GetVideoTime(filePaths[i]);
                     if ("0" == time)
                     {
                         continue;
@@ -368,7 +364,7 @@ public partial class VideoToText : UserControl
                         Recording recording = new Recording(
                             id,
                             name,
-                            pathOld,
+                            filePaths[i],
                             size,
                             time,
                             "-1",
@@ -720,11 +716,11 @@ public partial class VideoToText : UserControl
                 SpeakerNumber = 0,
                 ResTextFormat = 0,
                 SourceType = 0,
-                Url = url.ToString()
+                Url = url
             };
             // 通过client对象调用想要访问的接口，需要传入请求对象
-            string JSONRESP = AbstractModel.ToJsonString(client.CreateRecTaskSync(req));
-            JObject jsonObject = (JObject)JsonConvert.DeserializeObject(JSONRESP);
+            string json = AbstractModel.ToJsonString(client.CreateRecTaskSync(req));
+            JObject jsonObject = (JObject)JsonConvert.DeserializeObject(json);
             // The task id is read from Data.TaskId in the serialized response.
             string taskId = jsonObject["Data"]["TaskId"].ToString();
             // DescribeTaskStatus is async void, so this returns at its first await and taskId is
