@@ -146,7 +146,7 @@ namespace 录音转文字
         //停止试听
         public void StopPlay(object sender, RoutedEventArgs e)
         {
-            NAudioUtil.Instance.DisPose();
+            NAudioUtil.Instance.Dispose();
             stopPlayBtn.Visibility = Visibility.Collapsed;
         }
 

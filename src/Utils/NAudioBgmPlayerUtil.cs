@@ -41,7 +41,7 @@ namespace 录音转文字.Utils
             _isPlaying = true;
         }
 
-        public void DisPose()
+        public void Dispose()
         {
             if (player != null)
             {

@@ -55,7 +55,7 @@ namespace 录音转文字.Utils
         
         }
 
-        public void DisPose()
+        public void Dispose()
         {
             if (player != null)
             {

@@ -63,7 +63,7 @@ namespace 录音转文字.Views {
             }
         }
 
-        private async void Recording_Drop(object sender, DragEventArgs e) {
+        private async void Picture_Drop(object sender, DragEventArgs e) {
             //检查登录状态
             if (UserInfo.GetSettingString("userid") == null || "".Equals(UserInfo.GetSettingString("userid"))) {
                 _mainWindow.ShowLoginPopup(null, null);
